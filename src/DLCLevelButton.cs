@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DLCLevelButton : LevelButton {
+
+    [System.NonSerialized]
+    public DLCLevelPackCard dlcCard;
+
+}

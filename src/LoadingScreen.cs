@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections;
+
+public class LoadingScreen : GameScreen
+{
+	const float transitionTime = 0.5f;
+	
+	public static string levelToLoad;
+
+	public override IEnumerator TransitionIn()
+	{
+		foreach (Camera cam in cameras)
+		{
+			cam.enabled = true;
+        }
+		
+		yield return new WaitForSeconds(0.6f);
+		
+		Utilities.LoadLevelViaLoadingScene (levelToLoad);
+	}
+
+	public override IEnumerator TransitionOut()
+	{
+		yield return null;
+	}
+}

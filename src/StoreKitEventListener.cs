@@ -1,0 +1,9 @@
+/*
+ * Empty component with no fields or behavior of its own.
+ */
+using UnityEngine;
+
+public class StoreKitEventListener : MonoBehaviour
+{
+
+}
