@@ -446,7 +446,7 @@ public class GameOverScreen : GameScreen
 
 		foreach (var lvlData in LevelGallery.levelButtonDataDictionary.Values)
 		{
-			if (lvlData.type == ZoomLevel.NORMAL &&
+			if (lvlData.type == LevelButtonData.ButtonType.level &&
 			    lvlData.levelType == LevelButtonData.LevelType.Normal &&
 			    lvlData.Stars >= 5)
 			{
@@ -463,7 +463,7 @@ public class GameOverScreen : GameScreen
 		
 		foreach (var lvlData in LevelGallery.levelButtonDataDictionary.Values)
 		{
-			if (lvlData.type == ZoomLevel.NORMAL &&
+			if (lvlData.type == LevelButtonData.ButtonType.level &&
 			    lvlData.levelType == LevelButtonData.LevelType.Awesome &&
 			    !lvlData.Locked)
 			{

@@ -35,7 +35,7 @@ public class LevelButtonData
 	private const string leaderboardIDNode = "LeaderboardID";
 	
     public ButtonType type;
-    public enum LevelType{ DLC = 0, Normal = 1, Awesome = 2, iOS = 3};
+    public enum LevelType{ DLC = 0, Normal = 1, Awesome = 2, iOS = 3, WindDown = 4};
     public LevelType levelType = LevelType.Normal;
 
     public Int2 indices = new Int2(-1, -1);

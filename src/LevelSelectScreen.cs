@@ -317,7 +317,7 @@ public class LevelSelectScreen : GameScreen
 		}
 		LevelButtonData levelData = currentLevelGallery.SelectedLevelButton.Data;
 		
-		if (levelData.type == LevelButtonData.ButtonType.play)
+		if (levelData.type == LevelButtonData.ButtonType.level)
 		{
 			GameController.LevelData = levelData;
 			LoadingScreen.levelToLoad = "GameplayScene";
@@ -447,11 +447,11 @@ public class LevelSelectScreen : GameScreen
 		int numAwesomeLevelsCompleted = 0;
 		foreach (LevelButtonData data in LevelGallery.levelButtonDataDictionary.Values)
 		{
-			if (data.type == LevelButtonData.ButtonType.play && data.levelType == LevelButtonData.LevelType.Normal && !data.Locked)
+			if (data.type == LevelButtonData.ButtonType.level && data.levelType == LevelButtonData.LevelType.Normal && !data.Locked)
 			{
 				numNormalLevelsCompleted += 1;
 			}
-			if (data.type == LevelButtonData.ButtonType.play && data.levelType == LevelButtonData.LevelType.Awesome &&  !data.Locked )
+			if (data.type == LevelButtonData.ButtonType.level && data.levelType == LevelButtonData.LevelType.Awesome &&  !data.Locked )
 			{
 				numAwesomeLevelsCompleted += 1;
 			}

@@ -7,6 +7,13 @@ public class LoadingScreen : GameScreen
 	
 	public static string levelToLoad;
 
+	void Start()
+	{
+		// In the loading scene itself, go on to the scene Utilities.LoadLevelViaLoadingScene stored
+		if (Application.loadedLevelName == SceneNames.loadingScene)
+			Application.LoadLevel(levelToLoad);
+	}
+
 	public override IEnumerator TransitionIn()
 	{
 		foreach (Camera cam in cameras)

@@ -7,7 +7,8 @@ public class MainMenu : MonoBehaviour
 	{
 		None,
 		LevelSelect,
-		ChoiceScreen
+		ChoiceScreen,
+		TitleScreen
 	}
 	
 	public static JumpToScreen jumpToScreen = JumpToScreen.None;

@@ -120,7 +120,7 @@ public class Options
 		foreach(LevelButtonData levelData in LevelGallery.levelButtonDataDictionary.Values)
 		{
 			levelData.Locked = true;
-			if(levelData.type == LevelButtonData.Type.Normal) levelData.Stars = 0;
+			if(levelData.levelType == LevelButtonData.LevelType.Normal) levelData.Stars = 0;
 		}
 
 		// This one named level is unlocked again after the loop so that it stays playable. The
@@ -225,7 +225,7 @@ public class Options
 					else if (temp.name == "Flip-It Glove") PlayerData.GloveEnabled = true; 
 				}
 				// Stars are applied whether or not the level was unlocked.
-				if (temp.type == LevelButtonData.Type.Normal) temp.Stars = levelStars;
+				if (temp.levelType == LevelButtonData.LevelType.Normal) temp.Stars = levelStars;
 			}
 			else
 			{

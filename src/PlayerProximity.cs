@@ -38,7 +38,7 @@ public class PlayerProximity : MonoBehaviour
 	{
 		if (!Utilities.IsiOS && !Utilities.IsAndroid)
 		{
-			if (fixedUpdateFrames > 0 && GameController.singleton.state == GameState.Alive)
+			if (fixedUpdateFrames > 0 && GameController.singleton.state == GameController.GAME_STATE.PLAYING)
 			{
 				CastMouseRay();
 				fixedUpdateFrames = 0;

@@ -109,7 +109,7 @@ public class SteamLeaderboardsInitializer : MonoBehaviour
 		// Only StandardLevel entries count, and their button names become the leaderboard names.
 		foreach(LevelButtonData buttonData in LevelGallery.levelButtonDataDictionary.Values)
 		{
-			if(buttonData.type == LevelButtonData.LevelType.StandardLevel)
+			if(buttonData.type == LevelButtonData.ButtonType.level)
 			{
 				totalNumberOfLeaderboards++;
 				allLeaderboardNames.Add(buttonData.name);

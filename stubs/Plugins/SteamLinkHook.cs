@@ -1,0 +1,172 @@
+// Stand-in for Steam (the store and sign-in service) as the game reaches it through SteamLinkHook.
+// Steam is not rebuilt: this machine has one user (Environment.UserName), and the achievements and
+// leaderboards are kept in memory for this run. Board answers and stats come a frame later, as
+// Steam's callbacks do. As a billing stand-in it answers every DLC as not owned; only tests may mark
+// one owned through ownedForTests. The store overlay is only logged.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class SteamLinkHook : MonoBehaviour
+{
+	public delegate void GameOverlayHandler(bool overlayActive);
+	public delegate void DownloadLeaderboardEntriesHandler(string leaderboardName, string leaderboardEntries);
+	public delegate void FindOrCreateLeaderboardHandler(string leaderboardName, bool success);
+
+	public event GameOverlayHandler GameOverlayEvent;
+	public event DownloadLeaderboardEntriesHandler DownloadLeaderboardEntriesEvent;
+	public event FindOrCreateLeaderboardHandler FindOrCreateLeaderboardEvent;
+
+	// Test-only: DLC app ids that IsSubscribedToDLC answers as owned. Only code in tests/ may fill it.
+	internal static readonly HashSet<uint> ownedForTests = new HashSet<uint>();
+
+	public static SteamLinkHook instance;
+	public static SteamLinkHook Instance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				instance = FindObjectOfType(typeof(SteamLinkHook)) as SteamLinkHook;
+				if (instance == null)
+				{
+					instance = new GameObject("SteamLinkHook").AddComponent<SteamLinkHook>();
+				}
+			}
+			return instance;
+		}
+	}
+
+	public bool userStatsInitialized;
+
+	readonly HashSet<string> achievements = new HashSet<string>();
+	// Board name to each user's best score.
+	readonly Dictionary<string, Dictionary<string, int>> leaderboards = new Dictionary<string, Dictionary<string, int>>();
+
+	void Awake()
+	{
+		if (instance == null)
+		{
+			instance = this;
+			DontDestroyOnLoad(gameObject);
+		}
+		else if (instance != this)
+		{
+			Destroy(this);
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+		{
+			instance = null;
+		}
+	}
+
+	public void StoreAchievement(string name)
+	{
+		achievements.Add(name);
+		Debug.Log("Steam: achievement " + name + " stored");
+	}
+
+	public void ClearAchievement(string name)
+	{
+		achievements.Remove(name);
+		Debug.Log("Steam: achievement " + name + " cleared");
+	}
+
+	public bool GetAchievement(string name)
+	{
+		return achievements.Contains(name);
+	}
+
+	public void RequestCurrentStats()
+	{
+		StartCoroutine(NextFrame(() => userStatsInitialized = true));
+	}
+
+	public bool IsSubscribedToDLC(uint appID)
+	{
+		return ownedForTests.Contains(appID);
+	}
+
+	public void BringUpStorePageWithOverlay(uint appID)
+	{
+		Debug.Log("Steam: overlay opens the store page of app " + appID + " (nothing is shown here)");
+		if (GameOverlayEvent != null)
+		{
+			GameOverlayEvent(true);
+		}
+		if (GameOverlayEvent != null)
+		{
+			GameOverlayEvent(false);
+		}
+	}
+
+	public void FindOrCreateLeaderboard(string leaderboardName)
+	{
+		if (!leaderboards.ContainsKey(leaderboardName))
+		{
+			leaderboards[leaderboardName] = new Dictionary<string, int>();
+		}
+		StartCoroutine(NextFrame(() =>
+		{
+			if (FindOrCreateLeaderboardEvent != null)
+			{
+				FindOrCreateLeaderboardEvent(leaderboardName, true);
+			}
+		}));
+	}
+
+	// Keeps the local user's best score on an existing board.
+	public void SetLeaderboardScore(string leaderboardName, int score)
+	{
+		Dictionary<string, int> board;
+		if (!leaderboards.TryGetValue(leaderboardName, out board))
+		{
+			Debug.Log("Steam: no leaderboard " + leaderboardName + ", score " + score + " not set");
+			return;
+		}
+		int best;
+		if (!board.TryGetValue(Environment.UserName, out best) || score > best)
+		{
+			board[Environment.UserName] = score;
+		}
+		Debug.Log("Steam: score " + score + " posted to " + leaderboardName + ", best " + board[Environment.UserName]);
+	}
+
+	// Answers a frame later with the top count entries, user and score on alternating lines. With
+	// one user on this machine, every request kind gives the same entries.
+	public void DownloadLeaderboardEntries(string leaderboardName, int request, int count)
+	{
+		StartCoroutine(NextFrame(() =>
+		{
+			string entries = string.Empty;
+			Dictionary<string, int> board;
+			if (leaderboards.TryGetValue(leaderboardName, out board))
+			{
+				foreach (KeyValuePair<string, int> entry in board.OrderByDescending(e => e.Value).Take(count))
+				{
+					entries += entry.Key + "\n" + entry.Value + "\n";
+				}
+			}
+			else
+			{
+				Debug.Log("Steam: no leaderboard " + leaderboardName + ", no entries");
+			}
+			if (DownloadLeaderboardEntriesEvent != null)
+			{
+				DownloadLeaderboardEntriesEvent(leaderboardName, entries);
+			}
+		}));
+	}
+
+	IEnumerator NextFrame(Action action)
+	{
+		yield return null;
+		action();
+	}
+}
