@@ -12,7 +12,7 @@ public struct Int2
 		this.y = y;
 	}
 
-	// Reads what ToString writes, "(x, y)"; the brackets and spaces may be left out
+	// Reads what ToString writes, "x,y" (as the level data has it); "(x, y)" reads too
 	public Int2(string text)
 	{
 		string[] values = text.Trim().Trim('(', ')').Split(',');
@@ -22,7 +22,7 @@ public struct Int2
 
 	public override string ToString()
 	{
-		return "(" + x + ", " + y + ")";
+		return x + "," + y;
 	}
 
 	public override bool Equals(object obj)

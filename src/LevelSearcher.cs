@@ -174,6 +174,7 @@ public class LevelSearcher : MonoBehaviour
 					
 					if (levelObject.skill12 == objectID) 
 					{
+						Debug.Log("ID " + objectID + " found in map: "  + currentMapName);
 					}
 				}
 

@@ -111,7 +111,7 @@ public class SteamTester : MonoBehaviour
 
         GUI.enabled = true;
         GUI.color = Color.red;
-        GUILayout.Label(string.Empty, errorString);
+        GUILayout.Label(errorString);
         GUI.color = Color.white;
 
         GUILayout.EndVertical();

@@ -1,11 +1,13 @@
 // Stand-in for Steam (the store and sign-in service) as the game reaches it through SteamLinkHook.
 // Steam is not rebuilt: this machine has one user (Environment.UserName), and the achievements and
-// leaderboards are kept in memory for this run. Board answers and stats come a frame later, as
+// leaderboards Steam keeps on its servers are kept in a file beside the prefs file (FilePath), so they
+// outlive a restart as the prefs do. Board answers and stats come a frame later, as
 // Steam's callbacks do. As a billing stand-in it answers every DLC as not owned; only tests may mark
 // one owned through ownedForTests. The store overlay is only logged.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -51,11 +53,31 @@ public class SteamLinkHook : MonoBehaviour
 		{
 			instance = this;
 			DontDestroyOnLoad(gameObject);
+			Load();
 		}
 		else if (instance != this)
 		{
 			Destroy(this);
 		}
+	}
+
+	public static string FilePath { get { return PlayerPrefs.FilePath + ".steam"; } }
+
+	// A line an achievement ("achievement", name) or a board with one user's best ("board", name[, user, score]).
+	void Load()
+	{
+		foreach (string[] f in File.Exists(FilePath) ? File.ReadAllLines(FilePath).Select(l => l.Split('\t')) : new string[0][])
+		{
+			if (f[0] == "achievement") achievements.Add(f[1]);
+			else if (!leaderboards.ContainsKey(f[1])) leaderboards[f[1]] = new Dictionary<string, int>();
+			if (f.Length == 4) leaderboards[f[1]][f[2]] = int.Parse(f[3]);
+		}
+	}
+
+	void Save()
+	{
+		File.WriteAllLines(FilePath, achievements.Select(a => "achievement\t" + a).Concat(leaderboards.SelectMany(b =>
+			b.Value.Count == 0 ? new[] { "board\t" + b.Key } : b.Value.Select(e => "board\t" + b.Key + "\t" + e.Key + "\t" + e.Value))));
 	}
 
 	void OnDestroy()
@@ -69,12 +91,14 @@ public class SteamLinkHook : MonoBehaviour
 	public void StoreAchievement(string name)
 	{
 		achievements.Add(name);
+		Save();
 		Debug.Log("Steam: achievement " + name + " stored");
 	}
 
 	public void ClearAchievement(string name)
 	{
 		achievements.Remove(name);
+		Save();
 		Debug.Log("Steam: achievement " + name + " cleared");
 	}
 
@@ -111,6 +135,7 @@ public class SteamLinkHook : MonoBehaviour
 		if (!leaderboards.ContainsKey(leaderboardName))
 		{
 			leaderboards[leaderboardName] = new Dictionary<string, int>();
+			Save();
 		}
 		StartCoroutine(NextFrame(() =>
 		{
@@ -134,6 +159,7 @@ public class SteamLinkHook : MonoBehaviour
 		if (!board.TryGetValue(Environment.UserName, out best) || score > best)
 		{
 			board[Environment.UserName] = score;
+			Save();
 		}
 		Debug.Log("Steam: score " + score + " posted to " + leaderboardName + ", best " + board[Environment.UserName]);
 	}

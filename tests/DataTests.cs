@@ -1,0 +1,63 @@
+// The data the game reads and keeps: map files, level cube data and settings and counters in PlayerPrefs.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class DataTests
+	{
+		[Fact]
+		public void MapFileHeaderDefaultsAndObjectsAreRead()
+		{
+			new Session();
+			string[] header = Enumerable.Repeat("0", 63).ToArray();
+			header[18] = "1500";   // first star threshold; the others are 0 and take their defaults
+			header[26] = "6";      // level flavor: checkpoints
+			string text = string.Join("\n", header) + "\nOBJ\n0\n90\n0\n64\n3200\n-32\n0\n853\n0\n\n\n0\n0\n0\n0\nfalse\n0\n0\n0\nEND\n";
+			Level level = new GameObject("reader").AddComponent<LevelReader>().ReadLevelFromText(text);
+
+			Assert.Equal(15000, level.farClipPlaneDist);
+			Assert.Equal(new[] { 1500, 4000, 8000, 16000, 32000 }, level.points_for_stars);
+			Assert.Equal(LevelFlavor.CHECKPOINTS, level.level_flavor);
+			LevelObject obj = Assert.Single(level.levelObjects);
+			Assert.Equal(853, obj.skill12);
+			Assert.Equal(new Vector3(2, 100, -1), obj.position);
+		}
+
+		[Fact]
+		public void CubeDataWrittenToXmlReadsBack()
+		{
+			new Session();
+			LevelButtonData data = new LevelButtonData(new Int2(2, 3), "Rewind", "level", "Awesome", "a tall fall", "checkpoints", 400, 800, "x");
+			StringWriter xml = new StringWriter();
+			data.WriteToXml(xml);
+			StringReader reader = new StringReader(xml.ToString());
+			Assert.Contains(VerySimpleXml.StartNode(LevelButtonData.rootNode), reader.ReadLine());
+			LevelButtonData back = new LevelButtonData(reader);
+
+			Assert.Equal(data.indices, back.indices);
+			Assert.Equal(new[] { "Rewind", "a tall fall", "checkpoints", "x" }, new[] { back.name, back.description, back.levelFileName, back.specificData });
+			Assert.Equal(LevelButtonData.ButtonType.level, back.type);
+			Assert.Equal(LevelButtonData.LevelType.Awesome, back.levelType);
+			Assert.Equal(new[] { 400, 800 }, new[] { back.cost, back.prize });
+		}
+
+		[Fact]
+		public void SettingsAndCountersSurviveAReloadOfThePrefsFile()
+		{
+			Session first = new Session();
+			Options.MouseSensitivity.Index = 4;
+			PlayerData.Teeth = 321;
+			PlayerData.GloveEnabled = true;
+			first.Do("quit");
+
+			new Session(prefsFile: first.PrefsFile);
+			Assert.Equal(2.0f, Options.MouseSensitivity.Value);
+			Assert.Equal(321, PlayerData.Teeth);
+			Assert.True(PlayerData.GloveEnabled);
+			Assert.Equal(7, new Statistic_Int(7, "neverSaved").Value);
+		}
+	}
+}
