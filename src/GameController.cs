@@ -115,6 +115,9 @@ public class GameController : MonoBehaviour
 	// Player calls this when it lands or dies; the game over screen scores the jump
 	public void EndGame(bool success)
 	{
+		// A landing can be reported twice by the same collision
+		if (state == GAME_STATE.GAME_OVER)
+			return;
 		state = GAME_STATE.GAME_OVER;
 		endGameSuccess = success;
 		if (GameEndEvent != null)

@@ -376,7 +376,7 @@ public class GameInput : MonoBehaviour
 			inputGathered = true;
 			return;
 		}
-		GatheriPhoneInput();
+		if (doGatheriPhoneInput) GatheriPhoneInput(); else GatherPCInput();
 		inputGathered = true;
 		repeatTimer += Time.deltaTime;
 		if (repeatTimer > 0.18f || Input.anyKeyDown)

@@ -539,10 +539,15 @@ public class LevelSelectScreen : GameScreen
 			{
 				currentLevelGallery = dlcLevelGallery;
 			}
+			else if (previousGalleryName == "awesome")
+			{
+				currentLevelGallery = awesomeLevelGallery;
+			}
 		}
 		
 		normalLevelGallery.Init();
 		dlcLevelGallery.Init();
+		awesomeLevelGallery.Init();
 		
 		currentLevelGallery.Enter();
 		

@@ -8,7 +8,7 @@ public class MainMenu : MonoBehaviour
 		None,
 		LevelSelect,
 		ChoiceScreen,
-		TitleScreen
+		TitleScreen = None
 	}
 	
 	public static JumpToScreen jumpToScreen = JumpToScreen.None;

@@ -130,6 +130,7 @@ public class Player : MonoBehaviour{
     bool flipOffInput = GameInput.FlipOff;
     bool graffitiInput = GameInput.Graffiti;
     bool espressoInput = GameInput.Espresso;
+    if(PlayerData.CaffeineEnabled && espressoInput) { if(Time.timeScale < 0.7F) { TimeScaler.Resume(); } else { TimeScaler.ChangeTimeScale(0.5F); } } //Espresso slows time, again restores it
     if(PlayerData.GloveEnabled){
       if(thumbsUpInput || flipOffInput) {
         if(thumbCountdownTime <= 0.0F) {

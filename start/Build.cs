@@ -43,10 +43,18 @@ namespace Start
 		public static TextMesh Text(string name, Transform parent, Vector3 position = default(Vector3), string text = "", int layer = 0)
 		{
 			GameObject g = Obj(name, parent, position, layer);
-			g.AddComponent<MeshRenderer>();
+			g.AddComponent<MeshRenderer>().sharedMaterial = Material(name);
 			TextMesh t = g.AddComponent<TextMesh>();
 			t.text = text;
 			return t;
+		}
+
+		/// <summary>A plain shape that shows a material (a plane, a panel, an image).</summary>
+		public static MeshRenderer Renderer(string name, Transform parent, Vector3 position, int layer = 0)
+		{
+			MeshRenderer r = Add<MeshRenderer>(name, parent, position, layer);
+			r.sharedMaterial = Material(name);
+			return r;
 		}
 
 		public static Material Material(string name) { return new Material(Shader.Find("Diffuse")) { name = name }; }

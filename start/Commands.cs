@@ -63,7 +63,7 @@ namespace Start
 		static void Click(string name)
 		{
 			Collider target = UnityEngine.Object.FindObjectsOfType<Collider>()
-				.Where(c => c.enabled && (c.gameObject.name == name || (c.GetComponent<Button>() != null && c.GetComponent<Button>().action == name)))
+				.Where(c => c.enabled && (c.gameObject.name == name || (c.GetComponent<Button>() != null && c.GetComponent<Button>().action == name) || Cube(c) == name))
 				.OrderBy(c => c.gameObject.name == name ? 0 : 1).FirstOrDefault();
 			if (target == null) { Debug.Log("nothing to click named " + name); return; }
 			GUIController gui = UnityEngine.Object.FindObjectOfType<GUIController>();
@@ -81,17 +81,29 @@ namespace Start
 			Engine.Step();
 		}
 
-		/// <summary>Prints the scene, the current screen, every visible TextMesh and the IMGUI controls.</summary>
+		/// <summary>The name of the level cube or DLC pack card the collider belongs to (their objects are clones).</summary>
+		static string Cube(Collider c)
+		{
+			LevelButton cube = c.GetComponent<LevelButton>();
+			DLCLevelPackCard card = c.GetComponent<DLCLevelPackCard>();
+			return cube != null && cube.Data != null ? cube.Data.name : card != null && card.packData != null ? card.packData.name : null;
+		}
+
+		/// <summary>Prints the scene, the current screen, every TextMesh and button (with its look) an enabled camera shows and the IMGUI controls.</summary>
 		public static void Show()
 		{
 			GUIController gui = UnityEngine.Object.FindObjectOfType<GUIController>();
 			GameScreen screen = gui == null ? null : gui.currentScreen;
 			Debug.Log("scene: " + Application.loadedLevelName + ", screen: " + (screen == null ? "none" : screen.name));
+			int shown = Camera.allCameras.Aggregate(0, (mask, c) => mask | c.cullingMask);
 			foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 			{
 				Renderer r = t.GetComponent<Renderer>();
-				if ((r == null || r.enabled) && !string.IsNullOrEmpty(t.text)) Debug.Log("  " + t.gameObject.name + ": " + t.text.Replace("\n", " / "));
+				if ((r == null || r.enabled) && (shown & (1 << t.gameObject.layer)) != 0 && !string.IsNullOrEmpty(t.text)) Debug.Log("  " + t.gameObject.name + ": " + t.text.Replace("\n", " / "));
 			}
+			foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+				if (!string.IsNullOrEmpty(b.action) && b.collider != null && b.collider.enabled && b.renderer != null && (shown & (1 << b.gameObject.layer)) != 0)
+					Debug.Log("  button " + b.action + ": " + b.renderer.sharedMaterial.name);
 			foreach (string s in GUI.Shown) Debug.Log("  gui " + s.Replace("\n", " / "));
 		}
 	}

@@ -1,4 +1,5 @@
-// Builds LoadingScene from the game's classes, wired as the scene would be.
+// Builds LoadingScene from the game's classes, wired as the scene would be: the loading screen, whose Start goes
+// on to the scene Utilities.LoadLevelViaLoadingScene named.
 using UnityEngine;
 
 namespace Start
@@ -7,6 +8,9 @@ namespace Start
 	{
 		public static void Build()
 		{
+			LoadingScreen screen = Start.Build.Add<LoadingScreen>("LoadingScreen");
+			screen.cameras = new[] { Start.Build.Camera("LoadingCam", Vector3.zero, 1 << MenuScene.LoadingLayer) };
+			screen.lights = new Light[0];
 		}
 	}
 }

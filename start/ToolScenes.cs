@@ -11,7 +11,7 @@ namespace Start
 			Engine.RegisterScene("SteamTester", () =>
 			{
 				SteamTester t = Build.Add<SteamTester>("SteamTester");
-				t.testLevels = new[] { "An Auspicious Start to the Best Summer Ever", "Kissing Leads to Heavy Petting" };
+				t.testLevels = new[] { "Do You Hug Your Mother With That Mouth", "Kissing Leads to Heavy Petting" };
 				t.testAchievements = Enum.GetNames(typeof(AchievementTypes));
 				t.testDLCs = new[] { 200110, 200120 };
 			});

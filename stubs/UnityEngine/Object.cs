@@ -52,7 +52,11 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			if (type == typeof(GameObject)) return Engine.objects.Where(g => g.activeInHierarchy).ToArray();
-			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+			Object[] found = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+			// Like the engine, the array is of the type asked for, so `as T[]` works
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
@@ -177,6 +181,7 @@ namespace UnityEngine
 			{
 				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
 				GameObject root = Engine.objects.FirstOrDefault(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy);
+				if (parts.Length == 1) return root;
 				Transform t = root == null ? null : root.transform.Find(parts[1]);
 				return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
 			}

@@ -29,7 +29,8 @@ namespace UnityEngine
 			Bounds box = new Bounds(center, size);
 			float len = d.magnitude;
 			distance = 0;
-			if (len < 1e-9f || !box.IntersectRay(new Ray(o, d), out float t)) return false;
+			// Like the engine, a ray that starts inside a collider does not hit it
+			if (len < 1e-9f || box.Contains(o) || !box.IntersectRay(new Ray(o, d), out float t)) return false;
 			distance = t / len;
 			return true;
 		}
@@ -60,11 +61,11 @@ namespace UnityEngine
 			Vector3 oc = ray.origin - transform.TransformPoint(center);
 			float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - WorldRadius * WorldRadius, disc = b * b - c;
 			distance = 0;
-			if (disc < 0) return false;
+			if (disc < 0 || c <= 0) return false;
 			float s = Mathf.Sqrt(disc), t = -b - s;
 			if (t < 0) t = -b + s;
 			if (t < 0) return false;
-			distance = c <= 0 ? 0 : t;
+			distance = t;
 			return true;
 		}
 	}
@@ -84,7 +85,7 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		internal override bool Cast(Ray ray, out float distance) { return bounds.IntersectRay(ray, out distance); }
+		internal override bool Cast(Ray ray, out float distance) { distance = 0; return !bounds.Contains(ray.origin) && bounds.IntersectRay(ray, out distance); }
 	}
 
 	public struct RaycastHit

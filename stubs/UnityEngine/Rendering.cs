@@ -209,14 +209,14 @@ namespace UnityEngine
 		public static Material skybox { get; set; }
 	}
 
+	/// <summary>Like the standalone player, the level is kept in the player's prefs (UnityGraphicsQuality), so it survives a restart.</summary>
 	public static class QualitySettings
 	{
-		static int level = 3;
 		public static readonly string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-		public static int GetQualityLevel() { return level; }
-		public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+		public static int GetQualityLevel() { return PlayerPrefs.GetInt("UnityGraphicsQuality", 3); }
+		public static void SetQualityLevel(int index) { PlayerPrefs.SetInt("UnityGraphicsQuality", Mathf.Clamp(index, 0, names.Length - 1)); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
-		public static QualityLevel currentLevel { get { return (QualityLevel)level; } set { SetQualityLevel((int)value); } }
+		public static QualityLevel currentLevel { get { return (QualityLevel)GetQualityLevel(); } set { SetQualityLevel((int)value); } }
 	}
 	public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
 }
