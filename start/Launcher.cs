@@ -22,7 +22,8 @@ namespace Start
 				return;
 			}
 			Engine.LoadLevelNow(scene);
-			Engine.Step();
+			// The player has started: a moment passes before the first command, as it would for a person.
+			Engine.Run(0.5f);
 		}
 	}
 }

@@ -50,7 +50,9 @@ namespace Tests
 		[Fact]
 		public void LevelSearcherReportsItsIdsFromEveryMap()
 		{
-			string log = new Session("LevelSearcher").Do("wait 1");
+			Session s = new Session("LevelSearcher");
+			s.Do("wait 1");
+			string log = s.Log;
 
 			Assert.Contains("ID 238 found in map: tower", log);
 			Assert.Contains("ID 601 found in map: crane_game", log);
