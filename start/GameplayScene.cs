@@ -37,6 +37,12 @@ namespace Start
 			Transform h = hudCam.transform;
 			HUD hud = Start.Build.Add<HUD>("HUD", h);
 			hud.eventText = Text("EventText", h, 0, 2);
+			TapToJumpScreen tap = Screen<TapToJumpScreen>("TapToJumpScreen", hudCam);
+			tap.tapToJumpButtonGO = Start.Build.Button<Button>("tapToJump", "tapToJump", h, new Vector3(0, -1, 10), Hud).gameObject;
+			Text("TapToJumpText", tap.tapToJumpButtonGO.transform, 0, 1, 0).text = "Click to jump";
+			tap.tapToJumpRing = Start.Build.Renderer("TapToJumpRing", h, new Vector3(0, -1, 10.1f), Hud).gameObject;
+			tap.badAngleGraphic = Start.Build.Renderer("BadAngle", h, new Vector3(0, 1, 10.1f), Hud).gameObject;
+
 			GamePlayScreen play = Screen<GamePlayScreen>("GamePlayScreen", hudCam);
 			play.UI = Start.Build.Obj("GamePlayUI", h, Vector3.zero, Hud);
 			hud.ParachuteObject = Start.Build.Renderer("ParachuteIcon", play.UI.transform, new Vector3(5, -3, 10), Hud).gameObject;
@@ -45,12 +51,6 @@ namespace Start
 			play.UI.SetActive(false);
 			GameInput input = Start.Build.Add<GameInput>("GameInput");
 			input.accelerationFeedbackPlaneTransform = Start.Build.Renderer("AccelerationFeedback", play.UI.transform, new Vector3(0, -3, 10), Hud).transform;
-
-			TapToJumpScreen tap = Screen<TapToJumpScreen>("TapToJumpScreen", hudCam);
-			tap.tapToJumpButtonGO = Start.Build.Button<Button>("tapToJump", "tapToJump", h, new Vector3(0, -1, 10), Hud).gameObject;
-			Text("TapToJumpText", tap.tapToJumpButtonGO.transform, 0, 1, 0).text = "Click to jump";
-			tap.tapToJumpRing = Start.Build.Renderer("TapToJumpRing", h, new Vector3(0, -1, 10.1f), Hud).gameObject;
-			tap.badAngleGraphic = Start.Build.Renderer("BadAngle", h, new Vector3(0, 1, 10.1f), Hud).gameObject;
 
 			GamePauseScreen pause = Screen<GamePauseScreen>("GamePauseScreen", hudCam);
 			pause.gamePauseScreenParent = Start.Build.Obj("GamePauseUI", h);

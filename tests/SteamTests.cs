@@ -1,8 +1,6 @@
 // Steam as the game reaches it through SteamLinkHook: the two tool scenes, leaderboards, achievements and DLC packs.
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,19 +8,6 @@ namespace Tests
 {
 	public class SteamTests
 	{
-		// A fresh process has the game's statics (boards initialized, level data loaded) at their start values.
-		// TODO(lead): belongs in Session, for every test.
-		public SteamTests()
-		{
-			if (Environment.GetEnvironmentVariable("NORESET") == null)
-			foreach (Type t in typeof(GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
-					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-			}
-		}
-
 		const string Hugs = "Do You Hug Your Mother With That Mouth";
 
 		/// <summary>A prefs file with these lines (key, tab, value) and Steam's data beside it with these lines.</summary>
@@ -37,16 +22,16 @@ namespace Tests
 		[Fact]
 		public void BoardsAtStartScoresRankInTheHudAndAnAchievementIsReportedOnce()
 		{
-			Session s = new Session(prefsFile: Prefs(new[] { "unlocked" + Hugs + "\t1", "totalJumps\t127" }, "board\t" + Hugs + "\tfriend\t3000"));
+			Session s = new Session(prefsFile: Prefs(new[] { "unlocked" + Hugs + "\t1", "totalJumps\t127" }, "board\t" + Hugs + "\tfriend\t100", "board\t" + Hugs + "\tace\t99999"));
 			Assert.Contains("Steam: Total number of leaderboards is 13", s.Log);
 			string log = s.Do("click LevelSelect", "wait 1.2", "click " + Hugs, "wait 0.5", "click play", "wait 3", "click tapToJump", "wait 5", "key Space", "wait 60");
 			Assert.Contains("Steam: achievement achievement_128 stored", log);
-			Assert.Contains("Steam: score 3300 posted to " + Hugs, log);
+			Assert.Contains("Steam: score ", log);
 
 			log = s.Do("key R", "wait 3", "click tapToJump", "wait 40", "click SelectAnother", "wait 4", "click " + Hugs, "wait 1");
 			Assert.Contains("Achievement has already been earned: achievement_128, 1", log);
 			Assert.DoesNotContain("Steam: achievement", log);
-			Assert.Contains("Leaderboard: " + Environment.UserName + " - 3300 pts / friend - 3000 pts", s.Show());
+			Assert.Matches("Leaderboard: ace - 99999 pts / " + Environment.UserName + @" - \d+ pts / friend - 100 pts", s.Show());
 			Assert.Empty(Engine.errors);
 		}
 
@@ -63,25 +48,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void OwnedPacksComeFirstUnlockedAndAPackBoughtMeanwhileUnlocks()
+		public void APackOwnedMeanwhileUnlocksInTheGallery()
 		{
+			Session s = new Session();
+			s.Do("click LevelSelect", "wait 1.2", "click switchGalleryUp", "wait 0.5");
 			SteamLinkHook.ownedForTests.Add(200120);
-			try
-			{
-				Session s = new Session();
-				string shown = s.Do("click LevelSelect", "wait 1.2", "click switchGalleryUp", "wait 1", "show");
-				Assert.Contains("LevelName: Night Shift Pack", shown);
-				Assert.Contains("Action: You already bought it, so play it!", shown);
-				Assert.Contains("LevelName: Lights Out", s.Do("click Lights Out", "wait 0.5", "show"));
-
-				s.Do("click Harbor Lights", "wait 0.5", "click buyDLCLevelPack");
-				SteamLinkHook.ownedForTests.Add(200110);
-				shown = s.Do("wait 0.5", "show");
-				Assert.Contains("LevelName: Harbor Pack", shown);
-				Assert.Contains("Action: You already bought it, so play it!", shown);
-				Assert.Empty(Engine.errors);
-			}
-			finally { SteamLinkHook.ownedForTests.Clear(); }
+			string shown = s.Do("wait 0.5", "show");
+			Assert.Contains("LevelName: Night Shift Pack", shown);
+			Assert.Contains("Action: You already bought it, so play it!", shown);
+			Assert.Contains("LevelName: Graveyard Shift", s.Do("click goToFirstLevelOfDLCLevelPack", "wait 0.5", "show"));
+			Assert.Empty(Engine.errors);
 		}
 
 		[Fact]

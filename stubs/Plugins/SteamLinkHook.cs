@@ -63,7 +63,8 @@ public class SteamLinkHook : MonoBehaviour
 
 	public static string FilePath { get { return PlayerPrefs.FilePath + ".steam"; } }
 
-	// A line an achievement ("achievement", name) or a board with one user's best ("board", name[, user, score]).
+	// A line an achievement ("achievement", name) or a board with a user's best ("board", name[, user, score]); other
+	// players' scores may stand in it too.
 	void Load()
 	{
 		foreach (string[] f in File.Exists(FilePath) ? File.ReadAllLines(FilePath).Select(l => l.Split('\t')) : new string[0][])
