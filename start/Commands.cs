@@ -102,7 +102,7 @@ namespace Start
 				if ((r == null || r.enabled) && (shown & (1 << t.gameObject.layer)) != 0 && !string.IsNullOrEmpty(t.text)) Debug.Log("  " + t.gameObject.name + ": " + t.text.Replace("\n", " / "));
 			}
 			foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-				if (!string.IsNullOrEmpty(b.action) && b.collider != null && b.collider.enabled && b.renderer != null && (shown & (1 << b.gameObject.layer)) != 0)
+				if (!string.IsNullOrEmpty(b.action) && b.collider != null && b.collider.enabled && b.renderer != null && b.renderer.enabled && (shown & (1 << b.gameObject.layer)) != 0)
 					Debug.Log("  button " + b.action + ": " + b.renderer.sharedMaterial.name);
 			foreach (string s in GUI.Shown) Debug.Log("  gui " + s.Replace("\n", " / "));
 		}
