@@ -81,7 +81,7 @@ namespace UnityEngine
 			Input.BeginFrame();
 			Time.BeginFrame();
 			foreach (MonoBehaviour b in Live()) if (!b.started) { b.started = true; Send(b, "Start", null); }
-			while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
+			while (Time.fixedDeltaTime > 0 && Time.fixedTime + Time.fixedDeltaTime <= Time.time)
 			{
 				Time.inFixed = true;
 				Time.fixedTime += Time.fixedDeltaTime;
