@@ -39,7 +39,8 @@ public class AwesomeLevelGallery : LevelGallery {
 			SelectLevelButton( levelButtons[0] );
 		}
 
-		if ( GameObject.Find("awesomeGalleryBG") == null ) {
+		galleryBackground = GameObject.Find("awesomeGalleryBG");
+		if ( galleryBackground == null ) {
 			galleryBackground = Instantiate( galleryBackgroundPrefab, galleryBackgroundPrefab.transform.position, Quaternion.identity ) as GameObject;
 			galleryBackground.transform.parent = transform;
 			galleryBackground.name = "awesomeGalleryBG";

@@ -151,6 +151,7 @@ public class ChoiceScreen : GameScreen
 		{
 			if (GameInput.Escape || Input.GetKeyUp(KeyCode.Escape))
 			{
+				resetProgressView = loadProgressView = loadProgressNotFound = false;
 				GUIController.Instance.SetScreen(levelSelectScreen);
 			}
 		}

@@ -192,6 +192,7 @@ public class DLCLevelGallery : LevelGallery
 				
 				dlcCards.RemoveAt( i );
 				dlcCards.Insert( 0, dlcLevelPackCard );
+				++i; // the card that was before it now stands at i
 			}
 		}
 		

@@ -191,10 +191,10 @@ public class GUIController : MonoBehaviour
                         buttonHit_last_list[a] = button_hit;
                     }
                 }
-                else if (button_hit == null && buttonHit_last_list[a] != null)
+                else if ((button_hit == null || !button_hit.enabled) && buttonHit_last_list[a] != null)
                 {
-                    // The pointer has left every button for this camera, so the old one is exited
-                    // and forgotten.
+                    // The pointer has left every enabled button for this camera, so the old one is
+                    // exited and forgotten.
                     buttonHit_last_list[a].OnExit();
                     if (currentScreen != null)
                         currentScreen.DoButton(buttonHit_last_list[a], ButtonEvents.onExit, true, cam);
@@ -326,10 +326,10 @@ public class GUIController : MonoBehaviour
         currentScreen = newScreen;
         if (currentScreen != null)
         {
-            if (buttonHit_last_list.Capacity < currentScreen.cameras.Length)
-                buttonHit_last_list.Capacity = currentScreen.cameras.Length;
-            if (buttonHit_onDown_list.Capacity < currentScreen.cameras.Length)
-                buttonHit_onDown_list.Capacity = currentScreen.cameras.Length;
+            if (buttonHit_last_list.Count < currentScreen.cameras.Length)
+                buttonHit_last_list.AddRange(new Button[currentScreen.cameras.Length - buttonHit_last_list.Count]);
+            if (buttonHit_onDown_list.Count < currentScreen.cameras.Length)
+                buttonHit_onDown_list.AddRange(new Button[currentScreen.cameras.Length - buttonHit_onDown_list.Count]);
             currentScreen.Show();
         }
     }
@@ -360,10 +360,10 @@ public class GUIController : MonoBehaviour
         currentScreen = newScreen;
         if (currentScreen != null)
         {
-            if (buttonHit_last_list.Capacity < currentScreen.cameras.Length)
-                buttonHit_last_list.Capacity = currentScreen.cameras.Length;
-            if (buttonHit_onDown_list.Capacity < currentScreen.cameras.Length)
-                buttonHit_onDown_list.Capacity = currentScreen.cameras.Length;
+            if (buttonHit_last_list.Count < currentScreen.cameras.Length)
+                buttonHit_last_list.AddRange(new Button[currentScreen.cameras.Length - buttonHit_last_list.Count]);
+            if (buttonHit_onDown_list.Count < currentScreen.cameras.Length)
+                buttonHit_onDown_list.AddRange(new Button[currentScreen.cameras.Length - buttonHit_onDown_list.Count]);
             // Input returns only after the new screen's TransitionIn completes; with a null
             // newScreen it returns right after the old screen leaves.
             yield return StartCoroutine(currentScreen.TransitionIn());

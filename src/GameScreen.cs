@@ -24,7 +24,7 @@ public class GameScreen : MonoBehaviour
     {
         if(cameras != null)
         {
-            if (cameras[0] != null)
+            if (cameras.Length > 0 && cameras[0] != null)
                 camT = cameras[0].transform;
 
             foreach (Camera cam in cameras)

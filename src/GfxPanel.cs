@@ -23,6 +23,7 @@ public class GfxPanel : MonoBehaviour
     public GameObject[] hudOverlays;
     int qualityLevel = 0;
     List<GameObject> allToOpaqueList = new List<GameObject>();
+    List<Shader> allToOpaqueShaders = new List<Shader>();
 
     bool showPanel = false;
 
@@ -61,7 +62,7 @@ public class GfxPanel : MonoBehaviour
         //up != 1 then decrement
         if (up == 1)
         {
-            if (qualityLevel < 6)
+            if (qualityLevel < 5)
             {
                 QualitySettings.SetQualityLevel((int)QualitySettings.GetQualityLevel() + 1, true);
             }
@@ -212,6 +213,7 @@ public class GfxPanel : MonoBehaviour
                         if (!CheckIfHud(go))
                         {
                             allToOpaqueList.Add(go);
+                            allToOpaqueShaders.Add(go.GetComponent<Renderer>().material.shader);
                         }
                     }
                 }
@@ -221,6 +223,16 @@ public class GfxPanel : MonoBehaviour
             {
                 go.GetComponent<Renderer>().material.shader = opaqueShader;
             }
+        }
+        else
+        {
+            // Gives each remembered object its own shader back, then clears the lists.
+            for (int i = 0; i < allToOpaqueList.Count; i++)
+            {
+                allToOpaqueList[i].GetComponent<Renderer>().material.shader = allToOpaqueShaders[i];
+            }
+            allToOpaqueList.Clear();
+            allToOpaqueShaders.Clear();
         }
     }
 

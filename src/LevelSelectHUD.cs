@@ -291,6 +291,7 @@ public class LevelSelectHUD : MonoBehaviour
 				
 				if (splitIndex == 0) { 
 					Debug.LogWarning("String too long! Cant wrapppppp");
+					finalString += inputString;
 					break;
 				}
 				string currentString = inputString.Substring(0, splitIndex);

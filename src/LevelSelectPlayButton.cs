@@ -92,6 +92,7 @@ public class LevelSelectPlayButton : Button
 		if (levelButton == null) 
 		{
 			action = string.Empty;
+			Scale = false;
 			mat.mainTexture = nooTexture;
 			tooltip = tipTooltip;
 			return;
@@ -202,6 +203,7 @@ public class LevelSelectPlayButton : Button
 		if (dlcCard == null || (dlcCard.packData != null && dlcCard.packData.appID == 0))
 		{
 			action = string.Empty;
+			Scale = false;
 			mat.mainTexture = nooTexture;
 			tooltip = tipTooltip;
 			return;

@@ -512,6 +512,7 @@ public class LevelSelectScreen : GameScreen
 				AudioManager.Singleton.Play(radioOffClip);
 				radioNoiseSource.Stop();
 				nebinSource.Stop();
+				yield break;
 			}
 			yield return null;
 		}

@@ -155,8 +155,8 @@ public class MenuAudio : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The immediate path writes 0 and 1 into both TargetVolume and volumeAtChangeTime and does not
-	/// call Play.
+	/// The immediate path writes 0 and musicMaxVolume into both TargetVolume and volumeAtChangeTime
+	/// and does not call Play.
 	/// </summary>
 	public void SwitchToMainMenuAudio(bool immediately)
 	{
@@ -164,8 +164,8 @@ public class MenuAudio : MonoBehaviour
 		{
 			levelSelectMusic.TargetVolume = 0f;
 			levelSelectMusic.volumeAtChangeTime = 0f;
-			menuMusic.TargetVolume = 1f;
-			menuMusic.volumeAtChangeTime = 1f;
+			menuMusic.TargetVolume = musicMaxVolume;
+			menuMusic.volumeAtChangeTime = musicMaxVolume;
 		}
 		else
 		{
@@ -177,8 +177,8 @@ public class MenuAudio : MonoBehaviour
 	{
 		if(immediately)
 		{
-			levelSelectMusic.TargetVolume = 1f;
-			levelSelectMusic.volumeAtChangeTime = 1f;
+			levelSelectMusic.TargetVolume = musicMaxVolume;
+			levelSelectMusic.volumeAtChangeTime = musicMaxVolume;
 			menuMusic.TargetVolume = 0f;
 			menuMusic.volumeAtChangeTime = 0f;
 		}

@@ -166,7 +166,7 @@ public class Options
 		LevelSelectScreen.instance.InitLevelGalleries ();
 		
 		// Open the save file
-        System.IO.StreamReader sr = System.IO.File.OpenText(dataFilePath);
+        using System.IO.StreamReader sr = System.IO.File.OpenText(dataFilePath);
 
 		// Read the player totals
 		int teeth = 0;
@@ -187,7 +187,7 @@ public class Options
 		score = (int)float.Parse (sr.ReadLine ());
 		kisses = (int)float.Parse (sr.ReadLine ()); 	sr.ReadLine ();
 		sr.ReadLine ();
-		kisses = (int)float.Parse (sr.ReadLine ());
+		plates = (int)float.Parse (sr.ReadLine ());
 		// Together with the header lines above, 27 lines are consumed before the first level
 		// entry.
 		for (int i = 0; i < 17; ++i)

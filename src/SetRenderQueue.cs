@@ -19,7 +19,7 @@ public class SetRenderQueue : MonoBehaviour {
 			if(applyToChildren){
 				// Looping over transform visits direct children only, not grandchildren.
 				foreach(Transform t in transform){
-					t.renderer.sharedMaterial.renderQueue=queue;
+					if(t.renderer && t.renderer.sharedMaterial) t.renderer.sharedMaterial.renderQueue=queue;
 				}
 			}else{
 				print("No renderer found on this GameObject. Check the applyToChildren box to apply settings to children "+gameObject.name);

@@ -135,14 +135,15 @@ public class SheetSingleAnimation : MonoBehaviour {
 			
 			animationOffset += animationSpeed*Time.deltaTime;
 			
-			// For example, with 8 frames, looping turns an offset of 7.3 into 0.3, which is frame
+			// For example, with 8 frames, looping turns an offset of 8.3 into 0.3, which is frame
 			// 0.
 			if(animationOffset>numFramesTotal-1){
 				if(loopAnimation){
-					animationOffset-=Mathf.Floor(animationOffset);
+					if(animationOffset>=numFramesTotal) animationOffset-=Mathf.Floor(animationOffset);
 				}else{
-					// The offset is not clamped, so this runs on every enabled Update while the
-					// offset stays past the end.
+					// The offset is held at the last frame, so this runs on every enabled Update
+					// once the end is reached.
+					animationOffset = numFramesTotal-1;
 					OnAnimationEnd();
 				}
 			}

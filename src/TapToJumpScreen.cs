@@ -65,7 +65,7 @@ public class TapToJumpScreen : GameScreen
 		if ( Application.isEditor == true )
 			return true;
 		
-		bool goodAngle = true;
+		bool goodAngle = validOrientation;
 		
 		// Hysteresis
 		if(Input.acceleration.z < -0.4f)
@@ -106,6 +106,8 @@ public class TapToJumpScreen : GameScreen
 	
 	private IEnumerator CalibrateAndJump()
 	{
+		if (calibrated)
+			yield break;
 		calibrated = true;
 		
 		yield return GameInput.singleton.StartCoroutine(GameInput.singleton.Calibrate());

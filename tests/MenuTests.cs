@@ -112,6 +112,15 @@ namespace Tests
 			Assert.Equal(0, Cube("Rewind Until It Works").Stars);
 			Assert.False(Cube(Default).Locked);
 			Assert.Empty(Engine.errors);
+
+			// Escape leaves the question unanswered: a later yes unlocks a cube and resets nothing.
+			s = Menu("playerTeeth\t200", "unlockedRewind Until It Works\t1");
+			Assert.Contains("screen: LevelSelectScreen", s.Do("click Setup", "wait 1.2", "click resetProgress", "wait 1.2", "key Escape", "wait 1.2", "show"));
+			s.Do("key RightArrow", "click unlock", "wait 1.2", "click yes", "wait 0.3");
+			Assert.Equal(50, PlayerData.Teeth);
+			Assert.False(Cube(Plates).Locked);
+			Assert.False(Cube("Rewind Until It Works").Locked);
+			Assert.Empty(Engine.errors);
 		}
 
 		[Fact]
@@ -126,14 +135,15 @@ namespace Tests
 			save[0] = "500";     // teeth
 			save[2] = "12";      // jumps
 			save[5] = "3000";    // points
-			save[9] = "7";       // kisses
+			save[6] = "7";       // kisses
+			save[9] = "4";       // plates
 			save[27 + 10] = "1";          // Kissing Leads to Heavy Petting (1,0): unlocked, 3 stars
 			save[27 + 11] = "3";
 			save[27 + 260] = "1";         // Flip-It Glove (1,1): unlocked, which turns the glove on
 			File.WriteAllLines(Utilities.SaveFilePath, save);
 			Assert.Contains("Your teeth count will be overridden", s.Do("click restore", "wait 1.2", "show"));
 			Assert.Contains("screen: SetupScreen", s.Do("click yes", "wait 1.2", "show"));
-			Assert.Equal(new[] { 500, 12, 3000, 7 }, new[] { PlayerData.Teeth, PlayerData.TotalJumps, PlayerData.TotalPoints, PlayerData.TotalKisses });
+			Assert.Equal(new[] { 500, 12, 3000, 7, 4 }, new[] { PlayerData.Teeth, PlayerData.TotalJumps, PlayerData.TotalPoints, PlayerData.TotalKisses, PlayerData.TotalPlates });
 			Assert.False(Cube("Kissing Leads to Heavy Petting").Locked);
 			Assert.Equal(3, Cube("Kissing Leads to Heavy Petting").Stars);
 			Assert.True(PlayerData.GloveEnabled);
@@ -279,6 +289,7 @@ namespace Tests
 			s.Do("click no", "wait 1.2", "click leave", "wait 1.2", "quit");
 
 			Session again = new Session(prefsFile: s.PrefsFile);
+			new GameObject("awesomeGalleryBG"); // a background already in the scene serves the gallery
 			Assert.Contains("LevelName: Straight Down the Chimney", again.Do("wait 0.5", "click LevelSelect", "wait 1.2", "show"));
 			again.Do("click unlock", "wait 1.2", "click yes", "wait 0.3");
 			Assert.Equal(new[] { 250, 500 }, new[] { PlayerData.Kneecaps, PlayerData.Teeth });
