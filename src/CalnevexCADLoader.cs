@@ -58,9 +58,9 @@ public class CalnevexCADLoader : MonoBehaviour
     void SelectNewestLevel()
     {
         DirectoryInfo dir = new DirectoryInfo(Application.dataPath + "/Resources/Maps/");
-        FileInfo[] info = dir.GetFiles();
+        FileInfo[] info = dir.Exists ? dir.GetFiles() : new FileInfo[0];
 
-        if (info.Length == 0)       //if no maps exist, just return
+        if (info.Length == 0)       //if no maps (or no Maps folder) exist, just return
             return;
 
         // SortByDate puts the newest file first, so info[0] is the most recently written map.
@@ -99,6 +99,7 @@ public class CalnevexCADLoader : MonoBehaviour
             // nothing loads before the player chooses.
             if (selectedLevelInt != lastSelectedLevelInt)
             {
+                lastSelectedLevelInt = selectedLevelInt;
                 string levelSelected = levelsAvailable[selectedLevelInt];
                 // Relocks the cursor before leaving the list, whether the choice was a map or
                 // Cancel.

@@ -54,12 +54,12 @@ public class DecalPolygon
 					Vector3 dir = (p2 - p1).normalized;
 					// Distance from the back vertex p1 along the unit edge direction to the plane:
 					// with n = (0,1,0), w = 0, p1 = (0,-1,0) and p2 = (0,1,0), distance = -(-1)/1
-					// = 1, giving (0,0,0); tangent and normal move the same distance along their
-					// own unit differences.
+					// = 1, giving (0,0,0); tangent and normal move by the same fraction of the
+					// edge, distance / |p2 - p1| = 1/2.
 					float distance = -(Vector3.Dot (clippingPlane, p1) + plane.w) / Vector3.Dot (clippingPlane, dir);
-					outpolygon.tangent [outpolygon.verticeCount] = polygon.tangent [i] + (polygon.tangent [previousIdx] - polygon.tangent [i]).normalized * distance;
+					outpolygon.tangent [outpolygon.verticeCount] = polygon.tangent [i] + (polygon.tangent [previousIdx] - polygon.tangent [i]) * (distance / (p2 - p1).magnitude);
 					outpolygon.vertice [outpolygon.verticeCount] = p1 + (p2 - p1).normalized * distance;
-					outpolygon.normal [outpolygon.verticeCount] = polygon.normal [i] + (polygon.normal [previousIdx] - polygon.normal [i]).normalized * distance;
+					outpolygon.normal [outpolygon.verticeCount] = polygon.normal [i] + (polygon.normal [previousIdx] - polygon.normal [i]) * (distance / (p2 - p1).magnitude);
 					outpolygon.verticeCount++;
 				}
 			} 
@@ -73,9 +73,9 @@ public class DecalPolygon
 					Vector3 p2 = polygon.vertice [i];
 					Vector3 dir = (p2 - p1).normalized;
 					float distance = -(Vector3.Dot (clippingPlane, p1) + plane.w) / Vector3.Dot (clippingPlane, dir);
-					outpolygon.tangent [outpolygon.verticeCount] = polygon.tangent [previousIdx] + (polygon.tangent [i] - polygon.tangent [previousIdx]).normalized * distance;
+					outpolygon.tangent [outpolygon.verticeCount] = polygon.tangent [previousIdx] + (polygon.tangent [i] - polygon.tangent [previousIdx]) * (distance / (p2 - p1).magnitude);
 					outpolygon.vertice [outpolygon.verticeCount] = p1 + (p2 - p1).normalized * distance;
-					outpolygon.normal [outpolygon.verticeCount] = polygon.normal [previousIdx] + (polygon.normal [i] - polygon.normal [previousIdx]).normalized * distance;
+					outpolygon.normal [outpolygon.verticeCount] = polygon.normal [previousIdx] + (polygon.normal [i] - polygon.normal [previousIdx]) * (distance / (p2 - p1).magnitude);
 					outpolygon.verticeCount++;
 				}
 

@@ -14,6 +14,7 @@ public class GamePlayScreen : GameScreen
 		ThumbUp = false;
 		ThumbDn = false;
 		Parachute = false;
+		Graffiti = false;
 		
 	}
 

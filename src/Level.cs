@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 
 #region Base Level Object model
@@ -118,6 +119,8 @@ public class LevelPrefabs: MonoBehaviour
 		{
 			// Put file data into dictionary
 			int splitIndex = lines[i].IndexOf(':');
+			if(splitIndex < 0)
+				continue;
 			int id = int.Parse(lines[i].Substring(0, splitIndex));
 			int nameStart = splitIndex + 1;
 			string path = lines[i].Substring(nameStart, lines[i].Length - nameStart);
@@ -211,13 +214,14 @@ public class LevelReader : MonoBehaviour
 	public Level ReadLevelCalnevex(string filename)
 	{
 		string file = filename;		
-		StreamReader level = File.OpenText(file);
+		StreamReader level = File.Exists(file) ? File.OpenText(file) : null;
 		if(level == null)
 		{
 			Debug.LogError("File couldnt be loaded (calnevex), at path " + file);
 			return null;
 		}
-		return ReadLevelFromText(level.ReadToEnd());
+		using(level)
+			return ReadLevelFromText(level.ReadToEnd());
 	}		
 	#endregion
 	
@@ -236,14 +240,14 @@ public class LevelReader : MonoBehaviour
 		int.TryParse(lines[++seek], out level.gravity);
 
 		float fogStart, fogEnd;
-		float.TryParse(lines[++seek], out fogStart);
-		float.TryParse(lines[++seek], out fogEnd);		
+		float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out fogStart);
+		float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out fogEnd);		
 		level.fogDistance = new Vector2(fogStart, fogEnd);
 
 		float r, g, b;
-		float.TryParse(lines[++seek], out r);
-		float.TryParse(lines[++seek], out g);
-		float.TryParse(lines[++seek], out b);
+		float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+		float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+		float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
 		level.fogColor = new Vector3(r, g, b);
 
 		int.TryParse(lines[++seek], out level.playerIsUnlit);
@@ -290,15 +294,15 @@ public class LevelReader : MonoBehaviour
 			{
 				LevelObject obj = new LevelObject();
 
-				float.TryParse(lines[++seek], out r);
-				float.TryParse(lines[++seek], out g);
-				float.TryParse(lines[++seek], out b);				
+				float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+				float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+				float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out b);				
 				obj.originalRotation = new Vector3(r, g, b);
 				obj.rotation = Utilities.ConvertRotation(obj.originalRotation);
 				
-				float.TryParse(lines[++seek], out r);
-				float.TryParse(lines[++seek], out g);
-				float.TryParse(lines[++seek], out b);
+				float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+				float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+				float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
 				obj.originalPosition = new Vector3(r,g,b);
 				obj.position = Utilities.ConvertPosition(obj.originalPosition) / 32;
 				
@@ -316,9 +320,9 @@ public class LevelReader : MonoBehaviour
 
 				bool.TryParse(lines[++seek], out obj.skill_unkissable);
 				
-				float.TryParse(lines[++seek], out r);
-				float.TryParse(lines[++seek], out g);
-				float.TryParse(lines[++seek], out b);
+				float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+				float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+				float.TryParse(lines[++seek], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
 				obj.angularVelocity = new Vector3(r,g,b);
 					
 				while(seek < lines.Length && lines[++seek] != "END")

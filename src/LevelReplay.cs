@@ -316,9 +316,9 @@ public class LevelReplay : GameScreen
         {
             if (parseString.Contains("UPDATE"))
             {
-                float posx = float.Parse(dataReader.ReadLine());
-                float posy = float.Parse(dataReader.ReadLine());
-                float posz = float.Parse(dataReader.ReadLine());
+                float posx = float.Parse(dataReader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
+                float posy = float.Parse(dataReader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
+                float posz = float.Parse(dataReader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
                                 
                 Vector3 replayPosition = Utilities.ConvertPosition(new Vector3(posx, -posy, posz) / 32f);
                 
@@ -326,9 +326,9 @@ public class LevelReplay : GameScreen
                 
                 positions.Add(replayPosition);
 
-                float rotx = float.Parse(dataReader.ReadLine());
-                float roty = float.Parse(dataReader.ReadLine());
-                float rotz = float.Parse(dataReader.ReadLine());
+                float rotx = float.Parse(dataReader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
+                float roty = float.Parse(dataReader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
+                float rotz = float.Parse(dataReader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
 
                 Quaternion replayRotation = Utilities.ConvertViewRotation(new Vector3(rotx, roty, rotz));
 

@@ -115,7 +115,7 @@ public class LevelSearcher : MonoBehaviour
 
 		lineIndex += 34;
 
-		skycubesused.Add(level.farClipPlaneDist);
+		skycubesused.Add(level.level_skycube_index);
 
 		while (lineIndex < lines.Length - 1)
 		{

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public class LevelSpawner : MonoBehaviour {
 
@@ -144,7 +145,7 @@ public class LevelSpawner : MonoBehaviour {
 			RenderSettings.fogStartDistance = level.fogDistance.x / 25f;
 			RenderSettings.fogEndDistance = level.fogDistance.y / 20f;
 			RenderSettings.fogMode = FogMode.Linear;
-			RenderSettings.fog = false;
+			RenderSettings.fog = true;
 		} else {
 			RenderSettings.fog = false;
 			print( "Fog off" );
@@ -337,8 +338,8 @@ public class LevelSpawner : MonoBehaviour {
 		go.AddComponent<CrabPlatform>();
 		CrabPlatform crab = go.GetComponent<CrabPlatform>();
 		
-		float speed = float.Parse( levelObject.skill19 );
-		float radius = float.Parse( levelObject.skill20 );
+		float speed = float.Parse( levelObject.skill19, CultureInfo.InvariantCulture );
+		float radius = float.Parse( levelObject.skill20, CultureInfo.InvariantCulture );
 
 		if( speed == 0 ) {
 			speed = 1.0f;
@@ -396,7 +397,7 @@ public class LevelSpawner : MonoBehaviour {
 		
 		light.color = new Color( r/100f, g/100f, b/100f, 1f  );
 		
-		float intensity = float.Parse(levelObject.skill20);
+		float intensity = float.Parse(levelObject.skill20, CultureInfo.InvariantCulture);
 		light.intensity = intensity; 
         light.shadows = LightShadows.Soft;
 		

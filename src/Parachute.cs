@@ -68,7 +68,7 @@ public class Parachute : MonoBehaviour {
                 fullyDeployed = true;
                 PlayerCamera.singleton.extraCamShake = 1;
                 PostEffectsQualityManager.Singleton.EnableMotionBlur(false);
-                yield return true;
+                yield break;
             }
 
             newVel.y -= parachuteFallSpeedSlowDownFactor * newVel.y * Time.deltaTime;
@@ -142,7 +142,8 @@ public class Parachute : MonoBehaviour {
     }
 
     private void FixedUpdate() {
-        Player.singleton.rb.AddForce(forwardPushVec);
+        if (deployed && !Player.singleton.grounded)
+            Player.singleton.rb.AddForce(forwardPushVec);
     }
 
     private void RollCamera() {

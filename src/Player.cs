@@ -9,7 +9,7 @@ public class Player : MonoBehaviour{
   public float lateralForceOnGround;
   public float lateralForceInAir;
   public float lateralForceBoostFactor;
-  private float dragYInAir;
+  public float dragYInAir;
   public float dragXZInAir;
   public float dragOnGround; //Also controls ground speed
   public float deathTolerance; //The allowable landing speed
@@ -175,9 +175,9 @@ public class Player : MonoBehaviour{
       lfobft = Mathf.Abs(lfobft); // Handles oscillation between positive and negative velocity at top of arch
 
       
-    // Use acceleration curve for lateral movement on mobile.  Only need Y-axis curve but use both axes for consistency
+    // Use acceleration curve for lateral movement on mobile.  Only need the forward (Z) curve but use both axes for consistency
     if(Utilities.IsiOS || Utilities.IsAndroid) {
-      lateralMovement.y = joystickLateralMotionCurve.Evaluate(Mathf.Abs(lateralMovement.y)) * Mathf.Sign(lateralMovement.y);
+      lateralMovement.z = joystickLateralMotionCurve.Evaluate(Mathf.Abs(lateralMovement.z)) * Mathf.Sign(lateralMovement.z);
       lateralMovement.x = joystickLateralMotionCurve.Evaluate(Mathf.Abs(lateralMovement.x)) * Mathf.Sign(lateralMovement.x);
     }
     
@@ -209,12 +209,13 @@ public class Player : MonoBehaviour{
   void OnCollisionEnter (Collision col) {
     if (!alive) { return; }
     bool hitFlatSurface = DetermineIfHitFlatSurface(col);
-    lateralImpactForce = Mathf.Abs(Mathf.Max(col.relativeVelocity.x, col.relativeVelocity.z));
+    lateralImpactForce = Mathf.Max(Mathf.Abs(col.relativeVelocity.x), Mathf.Abs(col.relativeVelocity.z));
     verticalImpactForce = Mathf.Abs(col.relativeVelocity.y);
     if (col.collider is TerrainCollider) {
       if(verticalImpactForce < deathTolerance) {
         if(Parachute.singleton.deployed) {
           Land();
+          return;
         } 
         if(!Parachute.singleton.fullyDeployed) {
           if(t.position.y < playerStartPosOrCheckpointPos.y - 5F && !isPinball) { Die(false); } //Death if we've fallen past the starting height, again, not on pinball

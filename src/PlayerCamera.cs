@@ -171,7 +171,8 @@ public class PlayerCamera : MonoBehaviour
 
 	private void EndGameHandler(bool success)
 	{
-		StopCoroutine("Bounce");
+		if (doingBounce)
+			stopBounceTurn = true;
 		randomCameraDeathTumble = true;
 		PostEffectsQualityManager.Singleton.DisableNoiseEffect();
 	}
@@ -183,7 +184,8 @@ public class PlayerCamera : MonoBehaviour
 
 	public void SpinCamera(float totalTime, float spinSpeed, float rampDownSpeed)
 	{
-		ShakeCam(10f, 0.4f);
+		StartCoroutine(ShakeCam(10f, 0.4f));
+		StartCoroutine(BounceTurn(totalTime, spinSpeed, rampDownSpeed));
 	}
 
 	public void StopCameraSpin()
@@ -256,8 +258,7 @@ public class PlayerCamera : MonoBehaviour
 			if (!((Time.time - startTime) < shakeCamTime))
 			{
 				extraCamShake = 1f;
-				yield return false;
-				continue;
+				yield break;
 			}
 			if (camShakeValue == 0f)
 			{

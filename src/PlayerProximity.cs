@@ -148,6 +148,11 @@ public class PlayerProximity : MonoBehaviour
 				LookBall.singleton.GraffitiBall(true);
 			}
 		}
+		else
+		{
+			LookBall.singleton.GraffitiBall(false);
+			targetedGraffitiBuilding = null;
+		}
 	}
 
 	private void ResetProximityVals()

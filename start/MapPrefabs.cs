@@ -46,6 +46,7 @@ namespace Start
 			p.lateralForceOnGround = 20;
 			p.lateralForceInAir = 800;
 			p.lateralForceBoostFactor = 0.01f;
+			p.dragYInAir = 0.024f;
 			p.dragXZInAir = 1.5f;
 			p.dragOnGround = 5;
 			p.deathTolerance = 15;

@@ -1,4 +1,5 @@
 // The data the game reads and keeps: map files, level cube data and settings and counters in PlayerPrefs.
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -24,6 +25,29 @@ namespace Tests
 			LevelObject obj = Assert.Single(level.levelObjects);
 			Assert.Equal(853, obj.skill12);
 			Assert.Equal(new Vector3(2, 100, -1), obj.position);
+		}
+
+		[Fact]
+		public void MapNumbersReadAlikeInAnyLocaleAndAMapWithFogTurnsItOn()
+		{
+			new Session();
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				string[] header = Enumerable.Repeat("0", 63).ToArray();
+				header[5] = "2400.5";  // fog end distance: fog is on
+				// A crab platform at x 64.5, speed 1.5, radius 2.5
+				string text = string.Join("\n", header) + "\nOBJ\n0\n0\n0\n64.5\n3200\n-32\n0\n601\n0\n1.5\n2.5\n0\n0\n0\n0\nfalse\n0\n0\n0\nEND\n";
+				Level level = LevelReader.Singleton.ReadLevelFromText(text);
+				Assert.Equal(2400.5f, level.fogDistance.y);
+				Assert.Equal(64.5f, level.levelObjects[0].originalPosition.x);
+
+				CrabPlatform crab = LevelSpawner.Singleton.SpawnLevel(level, false).GetComponentInChildren<CrabPlatform>();
+				Assert.Equal(new[] { 1.5f, 2.5f }, new[] { crab.speed, crab.radius });
+				Assert.True(RenderSettings.fog);
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		[Fact]

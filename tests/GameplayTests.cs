@@ -3,6 +3,7 @@
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -63,13 +64,21 @@ namespace Tests
 			AudioSource music = GameMusic.singleton.audio;
 			Assert.True(music.isPlaying);
 
-			s.Do("click tapToJump");
-			string over = Land(s, 120);
+			// One tap calibrates and jumps once; the air holds the fall back
+			Assert.Single(Regex.Matches(s.Do("click tapToJump", "wait 0.5"), "newscreen: GamePlayScreen"));
+			FallTo(s, 300);
+			Assert.InRange(Player.singleton.rb.velocity.y, -30f, 0f);
+			// The open parachute keeps the fall at its speed
+			FallTo(s, 120);
+			s.Do("key Space", "wait 2");
+			Assert.Equal(Parachute.singleton.parachuteFallSpeed, Player.singleton.rb.velocity.y);
+			FallTo(s, -1);
+			string over = s.Do("wait 1", "show");
 			Assert.Contains("screen: GameOverScreen", over);
 			Assert.Contains("PlatesPoints: +8500", over);
-			Assert.Contains("Kisses: 3 Structures Kissed:", over);
+			Assert.Contains("Kisses: 4 Structures Kissed:", over);
 			Assert.Contains("Bones: No Broken Bones:", over);
-			Assert.Contains("Score: Score: 13400 Points for a 3-Star Rating", over);
+			Assert.Contains("Score: Score: 14400 Points for a 3-Star Rating", over);
 			Assert.Contains("ScoreDetails: Get 15000 points to reach 4 stars!", over);
 			Assert.Contains("Stars: New stars record! You gain 300 teeth!", over);
 			Assert.DoesNotContain("button PlayAgain", over);
@@ -157,6 +166,7 @@ namespace Tests
 			Session s = Play(Chimney, "click switchGalleryDown");
 			s.Do("click tapToJump");
 			Assert.Contains("Stars: New stars record! You gain", Land(s, 100));
+			Assert.Single(Regex.Matches(s.Log, "Proper landing! Nice!")); // the landing on the ground ends the jump once
 			Assert.True(PlayerData.Kneecaps > 0);
 			Assert.Equal(0, PlayerData.Teeth);
 			Assert.Empty(Engine.errors);
