@@ -391,13 +391,13 @@ public class GameInput : MonoBehaviour
 		Vector3 total = Vector2.zero;
 		while (count < 10)
 		{
-			total.x += Input.acceleration.y * (float)Options.IsOriginalScreenOrientation;
-			total.y += (0f - Input.acceleration.x) * (float)Options.IsOriginalScreenOrientation;
+			total.x += Input.acceleration.y * Options.IsOriginalScreenOrientation;
+			total.y += -Input.acceleration.x * Options.IsOriginalScreenOrientation;
 			count++;
 			accelerometerCalibrationPoint = total / count;
 			yield return null;
 		}
-		bedModeMultiplier = ((!(Input.acceleration.z < 0.1f)) ? (-1) : 1);
+		bedModeMultiplier = (Input.acceleration.z < 0.1f) ? 1 : -1;
 	}
 
 	private void LateUpdate()
@@ -517,7 +517,7 @@ public class GameInput : MonoBehaviour
 			for (int i = 0; i < Input.touches.Length; i++)
 			{
 				Touch touch = Input.touches[i];
-				Vector2 vector = new Vector2(touch.position.x, (float)Screen.height - touch.position.y);
+				Vector2 vector = new Vector2(touch.position.x, Screen.height - touch.position.y);
 				if (!leftBottom.Contains(vector) && mouseLookEnabled && !Mathf.Approximately(Options.MouseSensitivity.Value, 0f) && touch.phase == TouchPhase.Began)
 				{
 					lastLookTouchPos = vector;
@@ -527,10 +527,10 @@ public class GameInput : MonoBehaviour
 				if (touch.fingerId == lookFingerID)
 				{
 					float num = 30f * Options.MouseSensitivity.Value;
-					touchDelta.x = (vector.x - lastLookTouchPos.x) / (float)Screen.width * 2f * num;
-					touchDelta.y = (vector.y - lastLookTouchPos.y) / (float)Screen.height * 0.75f * num;
+					touchDelta.x = (vector.x - lastLookTouchPos.x) / Screen.width * 2f * num;
+					touchDelta.y = (vector.y - lastLookTouchPos.y) / Screen.height * 0.75f * num;
 					mousex = touchDelta.x;
-					mousey = 0f - touchDelta.y;
+					mousey = -touchDelta.y;
 					lastLookTouchPos = new Vector2(vector.x, vector.y);
 				}
 				if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
@@ -554,21 +554,21 @@ public class GameInput : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 a = new Vector3((float)Options.IsOriginalScreenOrientation * Input.acceleration.y, (float)Options.IsOriginalScreenOrientation * (0f - Input.acceleration.x) * (float)bedModeMultiplier, Input.acceleration.z * (float)bedModeMultiplier);
+		Vector3 a = new Vector3(Options.IsOriginalScreenOrientation * Input.acceleration.y, Options.IsOriginalScreenOrientation * -Input.acceleration.x * bedModeMultiplier, Input.acceleration.z * bedModeMultiplier);
 		a -= accelerometerCalibrationPoint;
 		float num3 = (-1f - Input.acceleration.y) * -1f;
 		if (Input.acceleration.z >= 0f)
 		{
 			a.x -= num3 * 2f;
 		}
-		a.x = Mathf.Sign(a.x) * accelerometerCurve.Evaluate(Mathf.Abs(a.x) * Options.TiltSensitivity.Value * (float)blockAccelValue * value);
-		a.y = Mathf.Sign(a.y) * accelerometerCurve.Evaluate(Mathf.Abs(a.y) * Options.TiltSensitivity.Value * (float)blockAccelValue * value);
+		a.x = Mathf.Sign(a.x) * accelerometerCurve.Evaluate(Mathf.Abs(a.x) * Options.TiltSensitivity.Value * blockAccelValue * value);
+		a.y = Mathf.Sign(a.y) * accelerometerCurve.Evaluate(Mathf.Abs(a.y) * Options.TiltSensitivity.Value * blockAccelValue * value);
 		if (a.sqrMagnitude > 1f)
 		{
 			a.Normalize();
 		}
 		vertical = a.x;
-		horizontal = 0f - a.y;
+		horizontal = -a.y;
 		if (accelerationFeedbackPlaneTransform != null)
 		{
 			Vector3 localPosition = accelerationFeedbackPlaneTransform.localPosition;

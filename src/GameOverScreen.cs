@@ -254,7 +254,7 @@ public class GameOverScreen : GameScreen
 			total = success ? (total + 1000) : 0; // no bones reward or NONE!
 		}		
 
-		var rating = CalculateStarRating(GameController.singleton.level, (int)total);
+		var rating = CalculateStarRating(GameController.singleton.level, total);
 		score.text = "Score: " + total + " Points for a " + rating + "-Star Rating";
 		
 		if (rating <= 4) {
@@ -377,7 +377,7 @@ public class GameOverScreen : GameScreen
 		Debug.Log("PLAYERDATA TEETH AFTER: " + PlayerData.Teeth);
 		
 		PlayerData.TotalJumps += 1;
-		PlayerData.TotalPoints += (int)total;
+		PlayerData.TotalPoints += total;
 		PlayerData.TotalKisses += numKisses;
 		PlayerData.TotalHugs += numHugs;
 		PlayerData.TotalPlates += numPlates;
@@ -430,7 +430,7 @@ public class GameOverScreen : GameScreen
 		}
 
 		if (success && Utilities.platform == Platform.Standalone)
-			SteamLinkHook.Instance.SetLeaderboardScore(GameController.LevelData.name, (int)total);
+			SteamLinkHook.Instance.SetLeaderboardScore(GameController.LevelData.name, total);
 	}
 
 	IEnumerator PlayStarsAudio(int starRating)

@@ -33,7 +33,7 @@ public class GfxPanel : MonoBehaviour
         // assigned in the swaps below.
         additiveShader = Shader.Find("Particles/Additive");
         opaqueShader = Shader.Find("Diffuse");
-        qualityLevel = (int)QualitySettings.GetQualityLevel();
+        qualityLevel = QualitySettings.GetQualityLevel();
     }
 
     void Update()
@@ -56,7 +56,7 @@ public class GfxPanel : MonoBehaviour
     /// </summary>
     void ChangeQualityLevel(int up)
     {
-        qualityLevel = (int)QualitySettings.GetQualityLevel();
+        qualityLevel = QualitySettings.GetQualityLevel();
         //qualityLevel == 0 is lowest, qualityLevel == 5 is highest
         //up == 1 then increment
         //up != 1 then decrement
@@ -64,19 +64,19 @@ public class GfxPanel : MonoBehaviour
         {
             if (qualityLevel < 5)
             {
-                QualitySettings.SetQualityLevel((int)QualitySettings.GetQualityLevel() + 1, true);
+                QualitySettings.SetQualityLevel(QualitySettings.GetQualityLevel() + 1, true);
             }
         }
         else 
         {
             if (qualityLevel > 0)
             {
-                QualitySettings.SetQualityLevel((int)QualitySettings.GetQualityLevel() - 1, true);
+                QualitySettings.SetQualityLevel(QualitySettings.GetQualityLevel() - 1, true);
             }
         }
 
         // Reads back the level actually applied, so the cached value matches the engine.
-        qualityLevel = (int)QualitySettings.GetQualityLevel();
+        qualityLevel = QualitySettings.GetQualityLevel();
 
         PostEffectsQualityManager.Singleton.DetermineEffects();
     }

@@ -77,7 +77,7 @@ public class LevelGallery : MonoBehaviour {
 	protected LevelButton selectedLevelButton;
 	public LevelButton SelectedLevelButton {
 		get {
-			return this.selectedLevelButton;
+			return selectedLevelButton;
 		}
 	}
 	

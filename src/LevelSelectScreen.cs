@@ -286,7 +286,7 @@ public class LevelSelectScreen : GameScreen
 				return;
 			}
 			
-			dlcLevelGallery.SelectLevelButton(dlcLevelGallery.selectedDLCLevelPackCard.levelButtons[0] as LevelButton);
+			dlcLevelGallery.SelectLevelButton(dlcLevelGallery.selectedDLCLevelPackCard.levelButtons[0]);
 		}
 		else if (action == "leaderboardLevel")
 		{

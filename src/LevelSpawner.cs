@@ -153,7 +153,7 @@ public class LevelSpawner : MonoBehaviour {
 
 		// Camera 
 		if( Camera.main != null ) {
-			Camera.main.farClipPlane = ((float)level.farClipPlaneDist / 20f) 
+			Camera.main.farClipPlane = (level.farClipPlaneDist / 20f) 
 				* (Utilities.IsiOSSlower || Utilities.IsAndroid? 0.3f : 0.45f);
 		}
 		 

@@ -13,7 +13,7 @@ public class Plate : MonoBehaviour {
     }
 
     public void SyncMaterial() {
-        if (this.GetType() == typeof(Plate)) {
+        if (GetType() == typeof(Plate)) {
             if (Utilities.platform == Platform.Standalone && QualitySettings.currentLevel != QualityLevel.Fastest && QualitySettings.currentLevel != QualityLevel.Fast) {
                 Material[] mats = new Material[2];
                 mats[0] = plateMaterials[(int)plateType];

@@ -95,9 +95,9 @@ public class PlayerCamera : MonoBehaviour
 			}
 			if (GameController.singleton.level.level_flavor == 6)
 			{
-				camShakeAmount = ((!(extraCamShake != 1f)) ? 0f : camShakeAmount);
+				camShakeAmount = ((extraCamShake == 1f) ? 0f : camShakeAmount);
 			}
-			camShake = new Vector2(Random.Range(0f - num3, num3) * camShakeAmount, Random.Range(0f - num3, num3) * camShakeAmount);
+			camShake = new Vector2(Random.Range(-num3, num3) * camShakeAmount, Random.Range(-num3, num3) * camShakeAmount);
 		}
 		if (!Parachute.singleton.fullyDeployed)
 		{
@@ -147,7 +147,7 @@ public class PlayerCamera : MonoBehaviour
 		curRot.z = rotationZ;
 		if (Options.CamAssist && !GameInput.singleton.lookControlFingerDown && !Player.singleton.grounded && Player.singleton.rb.velocity.y <= -5f)
 		{
-			curRot.x += Time.deltaTime * (float)((!Parachute.singleton.deployed) ? 35 : 4);
+			curRot.x += Time.deltaTime * ((!Parachute.singleton.deployed) ? 35 : 4);
 		}
 		if (curRot.x > 180f)
 		{
@@ -227,11 +227,11 @@ public class PlayerCamera : MonoBehaviour
 			{
 				rampDownValue -= Time.deltaTime * rampDownSpeed;
 				rampDownValue = Mathf.Clamp(rampDownValue, 0f, 2f);
-				bounceTurnFactor = Time.deltaTime * spinSpeed * rampDownValue * (float)((!reversal) ? 1 : (-1));
+				bounceTurnFactor = Time.deltaTime * spinSpeed * rampDownValue * ((!reversal) ? 1 : (-1));
 			}
 			else
 			{
-				bounceTurnFactor = Time.deltaTime * spinSpeed * (float)((!reversal) ? 1 : (-1));
+				bounceTurnFactor = Time.deltaTime * spinSpeed * ((!reversal) ? 1 : (-1));
 			}
 			yield return null;
 		}

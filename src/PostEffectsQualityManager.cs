@@ -11,10 +11,10 @@ public class PostEffectsQualityManager : MonoBehaviour
 		{
 			if (singleton == null)
 			{
-				singleton = Object.FindObjectOfType(typeof(PostEffectsQualityManager)) as PostEffectsQualityManager;
+				singleton = FindObjectOfType(typeof(PostEffectsQualityManager)) as PostEffectsQualityManager;
 				if (singleton == null)
 				{
-					singleton = (Object.Instantiate(Resources.Load(prefabPath) as GameObject) as GameObject).GetComponent<PostEffectsQualityManager>();
+					singleton = (Instantiate(Resources.Load(prefabPath) as GameObject) as GameObject).GetComponent<PostEffectsQualityManager>();
 				}
 			}
 			return singleton;
@@ -26,11 +26,11 @@ public class PostEffectsQualityManager : MonoBehaviour
 		if (singleton == null)
 		{
 			singleton = this;
-			Object.DontDestroyOnLoad(base.gameObject);
+			DontDestroyOnLoad(gameObject);
 		}
 		else if (singleton != this)
 		{
-			Object.Destroy(this);
+			Destroy(this);
 			return;
 		}
 		print("User chose quality level " + QualitySettings.currentLevel + " from the launcher. Assigning that to PP!");
@@ -69,7 +69,7 @@ public class PostEffectsQualityManager : MonoBehaviour
 		}
 		Camera main = Camera.main;
 		BloomAndFlares component2 = main.GetComponent<BloomAndFlares>();
-		if (!(component2 == null))
+		if (component2 != null)
 		{
 			if (Utilities.IsiOSSlower)
 			{
@@ -85,7 +85,7 @@ public class PostEffectsQualityManager : MonoBehaviour
 	public void DisableNoiseEffect()
 	{
 		NoiseEffect component = Camera.main.GetComponent<NoiseEffect>();
-		if (!(component == null))
+		if (component != null)
 		{
 			component.enabled = false;
 		}

@@ -39,9 +39,9 @@ public class Spectator : MonoBehaviour
 		}
 		if (!isFan)
 		{
-			base.renderer.material = spectatorProtesterMat;
+			renderer.material = spectatorProtesterMat;
 		}
-		foreach (Transform item in base.transform)
+		foreach (Transform item in transform)
 		{
 			faces.Add(item.GetChild(0).renderer);
 			item.animation.Play("jumpUpAndDownAnim");
@@ -62,16 +62,16 @@ public class Spectator : MonoBehaviour
 		{
 			return;
 		}
-		float num = Player.singleton.t.position.y - base.transform.position.y;
+		float num = Player.singleton.t.position.y - transform.position.y;
 		if (num > activateDistance)
 		{
 			return;
 		}
-		Vector2 vector = new Vector2(Mathf.Abs(Player.singleton.t.position.x - base.transform.position.x), Mathf.Abs(Player.singleton.t.position.z - base.transform.position.z));
+		Vector2 vector = new Vector2(Mathf.Abs(Player.singleton.t.position.x - transform.position.x), Mathf.Abs(Player.singleton.t.position.z - transform.position.z));
 		if (!(vector.x > 46f) && !(vector.y > 46f))
 		{
 			NowInRange();
-			if (Player.singleton.t.position.y < base.transform.position.y - 0.5f)
+			if (Player.singleton.t.position.y < transform.position.y - 0.5f)
 			{
 				Deactivate();
 			}
@@ -103,13 +103,13 @@ public class Spectator : MonoBehaviour
 			{
 				highlighted = !highlighted;
 				Color color = ((!highlighted) ? highlightedFanColor : normalFanColor);
-				base.renderer.material.color = color;
+				renderer.material.color = color;
 			}
 			else
 			{
 				highlighted = !highlighted;
 				Color color2 = ((!highlighted) ? highlightedProtesterColor : normalProtesterColor);
-				base.renderer.material.color = color2;
+				renderer.material.color = color2;
 			}
 		}
 	}
@@ -164,12 +164,12 @@ public class Spectator : MonoBehaviour
 			StartCoroutine(FadeOutFaces(face));
 		}
 		yield return new WaitForSeconds(0.5f);
-		Object.Destroy(GetComponent<Billboarded>());
+		Destroy(GetComponent<Billboarded>());
 		foreach (Renderer face in faces)
 		{
-			if (face.gameObject != base.gameObject)
+			if (face.gameObject != gameObject)
 			{
-				Object.Destroy(face.gameObject);
+				Destroy(face.gameObject);
 			}
 		}
 	}

@@ -12,8 +12,8 @@ public class SpinnerRandom : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 eulerAngles = base.transform.localRotation.eulerAngles;
+		Vector3 eulerAngles = transform.localRotation.eulerAngles;
 		eulerAngles.z += (2f + randSpeed) * Time.deltaTime * speedFactor;
-		base.transform.localRotation = Quaternion.Euler(eulerAngles);
+		transform.localRotation = Quaternion.Euler(eulerAngles);
 	}
 }

@@ -69,7 +69,7 @@ namespace Tests
 			string shown = s.Show();
 
 			Assert.Contains("All leaderboards initialized.", shown);
-			Assert.Contains("Score Entries: / " + System.Environment.UserName + " - 1200 pts", shown);
+			Assert.Contains("Score Entries: / " + Environment.UserName + " - 1200 pts", shown);
 			Assert.Contains("achievement_points: False / achievement_128: True", shown);
 			Assert.Contains("gui False", shown);
 			Assert.Empty(Engine.errors);

@@ -308,7 +308,7 @@ namespace UnityEngine
 				foreach (var kv in map)
 				{
 					Component from = kv.Key as Component;
-					if (from != null && !(from is Transform)) CopyFields(from, (Component)kv.Value, map);
+					if (from != null && !(from is Transform)) CopyFields(from, kv.Value, map);
 				}
 			}
 			finally { building = wasBuilding; }
