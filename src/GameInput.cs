@@ -517,21 +517,21 @@ public class GameInput : MonoBehaviour
 			for (int i = 0; i < Input.touches.Length; i++)
 			{
 				Touch touch = Input.touches[i];
-				Vector2 vector = new Vector2(touch.position.x, Screen.height - touch.position.y);
-				if (!leftBottom.Contains(vector) && mouseLookEnabled && !Mathf.Approximately(Options.MouseSensitivity.Value, 0f) && touch.phase == TouchPhase.Began)
+				Vector2 touchPos = new Vector2(touch.position.x, Screen.height - touch.position.y);
+				if (!leftBottom.Contains(touchPos) && mouseLookEnabled && !Mathf.Approximately(Options.MouseSensitivity.Value, 0f) && touch.phase == TouchPhase.Began)
 				{
-					lastLookTouchPos = vector;
+					lastLookTouchPos = touchPos;
 					lookFingerID = touch.fingerId;
 					lookControlFingerDown = true;
 				}
 				if (touch.fingerId == lookFingerID)
 				{
-					float num = 30f * Options.MouseSensitivity.Value;
-					touchDelta.x = (vector.x - lastLookTouchPos.x) / Screen.width * 2f * num;
-					touchDelta.y = (vector.y - lastLookTouchPos.y) / Screen.height * 0.75f * num;
+					float lookSensitivity = 30f * Options.MouseSensitivity.Value;
+					touchDelta.x = (touchPos.x - lastLookTouchPos.x) / Screen.width * 2f * lookSensitivity;
+					touchDelta.y = (touchPos.y - lastLookTouchPos.y) / Screen.height * 0.75f * lookSensitivity;
 					mousex = touchDelta.x;
 					mousey = -touchDelta.y;
-					lastLookTouchPos = new Vector2(vector.x, vector.y);
+					lastLookTouchPos = new Vector2(touchPos.x, touchPos.y);
 				}
 				if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 				{
@@ -548,27 +548,26 @@ public class GameInput : MonoBehaviour
 				mousey = 0f;
 			}
 		}
-		float num2 = Mathf.Max(Mathf.Abs(Player.singleton.playerSpeed.x), Mathf.Abs(Player.singleton.playerSpeed.z)) / 20f;
-		float value = Mathf.Clamp(num2, 1f, 1.5f);
+		float speedFactor = Mathf.Clamp(Mathf.Max(Mathf.Abs(Player.singleton.playerSpeed.x), Mathf.Abs(Player.singleton.playerSpeed.z)) / 20f, 1f, 1.5f);
 		if (!Options.UseAccelerometerMove)
 		{
 			return;
 		}
-		Vector3 a = new Vector3(Options.IsOriginalScreenOrientation * Input.acceleration.y, Options.IsOriginalScreenOrientation * -Input.acceleration.x * bedModeMultiplier, Input.acceleration.z * bedModeMultiplier);
-		a -= accelerometerCalibrationPoint;
-		float num3 = (-1f - Input.acceleration.y) * -1f;
+		Vector3 tilt = new Vector3(Options.IsOriginalScreenOrientation * Input.acceleration.y, Options.IsOriginalScreenOrientation * -Input.acceleration.x * bedModeMultiplier, Input.acceleration.z * bedModeMultiplier);
+		tilt -= accelerometerCalibrationPoint;
+		float uprightOffset = (-1f - Input.acceleration.y) * -1f;
 		if (Input.acceleration.z >= 0f)
 		{
-			a.x -= num3 * 2f;
+			tilt.x -= uprightOffset * 2f;
 		}
-		a.x = Mathf.Sign(a.x) * accelerometerCurve.Evaluate(Mathf.Abs(a.x) * Options.TiltSensitivity.Value * blockAccelValue * value);
-		a.y = Mathf.Sign(a.y) * accelerometerCurve.Evaluate(Mathf.Abs(a.y) * Options.TiltSensitivity.Value * blockAccelValue * value);
-		if (a.sqrMagnitude > 1f)
+		tilt.x = Mathf.Sign(tilt.x) * accelerometerCurve.Evaluate(Mathf.Abs(tilt.x) * Options.TiltSensitivity.Value * blockAccelValue * speedFactor);
+		tilt.y = Mathf.Sign(tilt.y) * accelerometerCurve.Evaluate(Mathf.Abs(tilt.y) * Options.TiltSensitivity.Value * blockAccelValue * speedFactor);
+		if (tilt.sqrMagnitude > 1f)
 		{
-			a.Normalize();
+			tilt.Normalize();
 		}
-		vertical = a.x;
-		horizontal = -a.y;
+		vertical = tilt.x;
+		horizontal = -tilt.y;
 		if (accelerationFeedbackPlaneTransform != null)
 		{
 			Vector3 localPosition = accelerationFeedbackPlaneTransform.localPosition;
@@ -580,12 +579,12 @@ public class GameInput : MonoBehaviour
 
 	private void CalculateLeftRightRects()
 	{
-		float num = Screen.width;
-		float num2 = Screen.height;
-		leftBottom = new Rect(0f, num2 / 2f, num / 2f, num2 / 2f);
-		leftTop = new Rect(0f, 0f, num / 2f, num2 / 2f);
-		rightBottom = new Rect(num / 2f, num2 / 2f, num / 2f, num2 / 2f);
-		rightTop = new Rect(num / 2f, 0f, num / 2f, num2 / 2f);
+		float width = Screen.width;
+		float height = Screen.height;
+		leftBottom = new Rect(0f, height / 2f, width / 2f, height / 2f);
+		leftTop = new Rect(0f, 0f, width / 2f, height / 2f);
+		rightBottom = new Rect(width / 2f, height / 2f, width / 2f, height / 2f);
+		rightTop = new Rect(width / 2f, 0f, width / 2f, height / 2f);
 	}
 
 	private void ResetInputs()

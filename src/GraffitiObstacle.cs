@@ -115,8 +115,8 @@ public class GraffitiObstacle : MonoBehaviour
 
     void RecursiveShowRenderer(GameObject go, bool show)
     {
-    	Renderer[] p = go.GetComponentsInChildren<Renderer>();
-        foreach (Renderer r in p)
+    	Renderer[] rends = go.GetComponentsInChildren<Renderer>();
+        foreach (Renderer r in rends)
         {
             r.enabled = show;
         }

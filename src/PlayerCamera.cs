@@ -75,20 +75,20 @@ public class PlayerCamera : MonoBehaviour
 		{
 			return;
 		}
-		float num = ((!Parachute.singleton.fullyDeployed) ? 1f : Parachute.singleton.parachuteXLookSlowdownFactor);
-		float num2 = ((!doingBounce) ? 0f : bounceTurnFactor);
-		rotationX = GameInput.MouseX * sensitivityX * playerMouseSensitivity * num + num2;
+		float xLookFactor = ((!Parachute.singleton.fullyDeployed) ? 1f : Parachute.singleton.parachuteXLookSlowdownFactor);
+		float bounceTurn = ((!doingBounce) ? 0f : bounceTurnFactor);
+		rotationX = GameInput.MouseX * sensitivityX * playerMouseSensitivity * xLookFactor + bounceTurn;
 		rotationY = GameInput.MouseY * sensitivityY * playerMouseSensitivity * Options.MouseLook.Value;
 		camShakeAmount = origCamShakeAmount;
-		float y = Player.singleton.playerSpeed.y;
-		if (y > -10f && !Parachute.singleton.deployed)
+		float verticalSpeed = Player.singleton.playerSpeed.y;
+		if (verticalSpeed > -10f && !Parachute.singleton.deployed)
 		{
 			camShakeAmount = 0f;
 			smoothedCamShake = Vector2.zero;
 		}
-		if (y < -10f || extraCamShake > 1f)
+		if (verticalSpeed < -10f || extraCamShake > 1f)
 		{
-			float num3 = Mathf.Clamp((y + 10f) * 20f, -200f, 200f);
+			float shakeRange = Mathf.Clamp((verticalSpeed + 10f) * 20f, -200f, 200f);
 			if (extraCamShake >= 1f)
 			{
 				camShakeAmount *= extraCamShake;
@@ -97,7 +97,7 @@ public class PlayerCamera : MonoBehaviour
 			{
 				camShakeAmount = ((extraCamShake == 1f) ? 0f : camShakeAmount);
 			}
-			camShake = new Vector2(Random.Range(-num3, num3) * camShakeAmount, Random.Range(-num3, num3) * camShakeAmount);
+			camShake = new Vector2(Random.Range(-shakeRange, shakeRange) * camShakeAmount, Random.Range(-shakeRange, shakeRange) * camShakeAmount);
 		}
 		if (!Parachute.singleton.fullyDeployed)
 		{

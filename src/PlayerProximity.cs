@@ -55,9 +55,9 @@ public class PlayerProximity : MonoBehaviour
 		CheckForHug();
 		if (obstaclesInRange.Count >= 4 && GameController.singleton.level.level_flavor != 6 && numberOfRaysHit > 7 && farthestObstacle < 12.5f)
 		{
-			foreach (Obstacle item in obstaclesInRange)
+			foreach (Obstacle obstacle in obstaclesInRange)
 			{
-				if (item.beenThreaded)
+				if (obstacle.beenThreaded)
 				{
 					return;
 				}
@@ -67,9 +67,9 @@ public class PlayerProximity : MonoBehaviour
 				GameController.singleton.levelScore.stunts += 5500;
 				HUD.singleton.ShowHUDEvent(HUDEventType.StuntThreading);
 				AudioManager.Singleton.Play(threadNeedleClip);
-				foreach (Obstacle item2 in obstaclesInRange)
+				foreach (Obstacle obstacle in obstaclesInRange)
 				{
-					item2.beenThreaded = true;
+					obstacle.beenThreaded = true;
 				}
 				lastThreadNeedleTime = Time.time;
 			}
@@ -82,14 +82,14 @@ public class PlayerProximity : MonoBehaviour
 		{
 			for (int i = 1; i <= numRays; i++)
 			{
-				RaycastHit[] array = CastRay(i);
-				if (array.Length > 0)
+				RaycastHit[] hits = CastRay(i);
+				if (hits.Length > 0)
 				{
 					numberOfRaysHit++;
 				}
-				for (int j = 0; j < array.Length; j++)
+				for (int j = 0; j < hits.Length; j++)
 				{
-					RaycastHit hit = array[j];
+					RaycastHit hit = hits[j];
 					Obstacle obstacle = GetObstacle(hit.collider.transform);
 					if (obstacle != null)
 					{

@@ -55,48 +55,47 @@ public class PostEffectsQualityManager : MonoBehaviour
 		{
 			if ((int)QualitySettings.currentLevel < 2 || Utilities.IsiOS || Utilities.IsAndroid)
 			{
-				GameObject gameObject = GameObject.Find("ReplayCam");
-				if (gameObject != null)
+				GameObject replayCam = GameObject.Find("ReplayCam");
+				if (replayCam != null)
 				{
-					NoiseEffect component = gameObject.GetComponent<NoiseEffect>();
-					if (component != null)
+					NoiseEffect noiseEffect = replayCam.GetComponent<NoiseEffect>();
+					if (noiseEffect != null)
 					{
-						component.enabled = false;
+						noiseEffect.enabled = false;
 					}
 				}
 			}
 			return;
 		}
-		Camera main = Camera.main;
-		BloomAndFlares component2 = main.GetComponent<BloomAndFlares>();
-		if (component2 != null)
+		BloomAndFlares bloomAndFlares = Camera.main.GetComponent<BloomAndFlares>();
+		if (bloomAndFlares != null)
 		{
 			if (Utilities.IsiOSSlower)
 			{
-				component2.enabled = false;
+				bloomAndFlares.enabled = false;
 			}
 			else
 			{
-				component2.enabled = true;
+				bloomAndFlares.enabled = true;
 			}
 		}
 	}
 
 	public void DisableNoiseEffect()
 	{
-		NoiseEffect component = Camera.main.GetComponent<NoiseEffect>();
-		if (component != null)
+		NoiseEffect noiseEffect = Camera.main.GetComponent<NoiseEffect>();
+		if (noiseEffect != null)
 		{
-			component.enabled = false;
+			noiseEffect.enabled = false;
 		}
 	}
 
 	public void EnableMotionBlur(bool state)
 	{
-		MotionBlur component = Camera.main.GetComponent<MotionBlur>();
-		if (component != null)
+		MotionBlur motionBlur = Camera.main.GetComponent<MotionBlur>();
+		if (motionBlur != null)
 		{
-			component.enabled = state;
+			motionBlur.enabled = state;
 		}
 	}
 }

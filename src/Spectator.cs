@@ -41,14 +41,14 @@ public class Spectator : MonoBehaviour
 		{
 			renderer.material = spectatorProtesterMat;
 		}
-		foreach (Transform item in transform)
+		foreach (Transform child in transform)
 		{
-			faces.Add(item.GetChild(0).renderer);
-			item.animation.Play("jumpUpAndDownAnim");
-			item.animation["jumpUpAndDownAnim"].time = Random.Range(0f, item.animation["jumpUpAndDownAnim"].length);
-			Vector3 localPosition = item.GetChild(0).localPosition;
+			faces.Add(child.GetChild(0).renderer);
+			child.animation.Play("jumpUpAndDownAnim");
+			child.animation["jumpUpAndDownAnim"].time = Random.Range(0f, child.animation["jumpUpAndDownAnim"].length);
+			Vector3 localPosition = child.GetChild(0).localPosition;
 			localPosition.x *= Random.Range(0.6f, 1.4f);
-			item.GetChild(0).localPosition = localPosition;
+			child.GetChild(0).localPosition = localPosition;
 		}
 	}
 
@@ -62,13 +62,13 @@ public class Spectator : MonoBehaviour
 		{
 			return;
 		}
-		float num = Player.singleton.t.position.y - transform.position.y;
-		if (num > activateDistance)
+		float heightAbove = Player.singleton.t.position.y - transform.position.y;
+		if (heightAbove > activateDistance)
 		{
 			return;
 		}
-		Vector2 vector = new Vector2(Mathf.Abs(Player.singleton.t.position.x - transform.position.x), Mathf.Abs(Player.singleton.t.position.z - transform.position.z));
-		if (!(vector.x > 46f) && !(vector.y > 46f))
+		Vector2 horizontalDistance = new Vector2(Mathf.Abs(Player.singleton.t.position.x - transform.position.x), Mathf.Abs(Player.singleton.t.position.z - transform.position.z));
+		if (!(horizontalDistance.x > 46f) && !(horizontalDistance.y > 46f))
 		{
 			NowInRange();
 			if (Player.singleton.t.position.y < transform.position.y - 0.5f)
@@ -102,14 +102,12 @@ public class Spectator : MonoBehaviour
 			if (isFan)
 			{
 				highlighted = !highlighted;
-				Color color = ((!highlighted) ? highlightedFanColor : normalFanColor);
-				renderer.material.color = color;
+				renderer.material.color = ((!highlighted) ? highlightedFanColor : normalFanColor);
 			}
 			else
 			{
 				highlighted = !highlighted;
-				Color color2 = ((!highlighted) ? highlightedProtesterColor : normalProtesterColor);
-				renderer.material.color = color2;
+				renderer.material.color = ((!highlighted) ? highlightedProtesterColor : normalProtesterColor);
 			}
 		}
 	}

@@ -260,7 +260,7 @@ namespace UnityEngine
 			c.waitingOn = e.Current;
 			WaitForSeconds w = c.waitingOn as WaitForSeconds;
 			if (w != null) waits[w] = Time.time + w.seconds;
-			c.resumeTime = Time.frameCount;
+			c.advancedOnFrame = Time.frameCount;
 		}
 
 		static void RunRoutines(Func<object, bool> ready)
@@ -269,7 +269,7 @@ namespace UnityEngine
 			{
 				if (c.done) continue;
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
-				if (c.resumeTime == Time.frameCount && !(c.waitingOn is WaitForFixedUpdate) && !(c.waitingOn is WaitForEndOfFrame)) continue;
+				if (c.advancedOnFrame == Time.frameCount && !(c.waitingOn is WaitForFixedUpdate) && !(c.waitingOn is WaitForEndOfFrame)) continue;
 				if (!ready(c.waitingOn)) continue;
 				if (c.waitingOn is WaitForSeconds) waits.Remove((WaitForSeconds)c.waitingOn);
 				Advance(c);

@@ -251,7 +251,7 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal string methodName;
 		internal object waitingOn;
-		internal float resumeTime;
+		internal float advancedOnFrame;
 		internal bool done;
 	}
 

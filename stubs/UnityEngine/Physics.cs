@@ -81,8 +81,7 @@ namespace UnityEngine
 			get
 			{
 				Vector3 p = transform.position;
-				Bounds b = new Bounds(p + new Vector3(size.x / 2, -5f, size.z / 2), new Vector3(size.x, 10f, size.z));
-				return b;
+				return new Bounds(p + new Vector3(size.x / 2, -5f, size.z / 2), new Vector3(size.x, 10f, size.z));
 			}
 		}
 		internal override bool Cast(Ray ray, out float distance) { distance = 0; return !bounds.Contains(ray.origin) && bounds.IntersectRay(ray, out distance); }
