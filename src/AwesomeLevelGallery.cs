@@ -16,7 +16,7 @@ public class AwesomeLevelGallery : LevelGallery {
 	protected override void Awake () {
 		base.Awake();
 
-		previouslySelectedLevelButtonPrefKey = "previouslySelectedAwesomeLevelButton";
+		previouslySelectedLevelButtonPrefKey = PrefKeys.previouslySelectedAwesomeLevelButton;
 		defaultLevelSelection = (Options.demoBuild? "Baby Soft Jump for Babies" :
 			"An Extreme Jump for BASE Jumping Experts (Don't Say We Didn't Warn You)" );
 	}

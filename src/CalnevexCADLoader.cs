@@ -155,11 +155,11 @@ public class CalnevexCADLoader : MonoBehaviour
         // Stores the full file path and sets the useCalnevexLevel flag to 1. It turns on the
         // glove, caffeine and spray can, then loads GameplayScene through the loading scene.
         GameController.levelName = levelName;
-        PlayerPrefs.SetInt("useCalnevexLevel", 1);
+        PlayerPrefs.SetInt(PrefKeys.useCalnevexLevel, 1);
         PlayerData.GloveEnabled = true;
         PlayerData.CaffeineEnabled = true;
         PlayerData.SprayCanEnabled = true;
-        Utilities.LoadLevelViaLoadingScene("GameplayScene");
+        Utilities.LoadLevelViaLoadingScene(SceneNames.gameScene);
     }
 
     void CompileLevelList()

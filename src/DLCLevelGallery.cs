@@ -36,7 +36,7 @@ public class DLCLevelGallery : LevelGallery
 	{
 		base.Awake();
 		defaultLevelSelection = "TEMP_mustupdate";
-		previouslySelectedLevelButtonPrefKey = "previouslySelectedDLCLevelButton";
+		previouslySelectedLevelButtonPrefKey = PrefKeys.previouslySelectedDLCLevelButton;
 
 		// Check if user owns DLCs
 		if ( Utilities.platform == Platform.Standalone )
@@ -208,7 +208,7 @@ public class DLCLevelGallery : LevelGallery
 		CalculateGalleryEdges();
 
 		string selectedLevelButtonName = PlayerPrefs.GetString( previouslySelectedLevelButtonPrefKey, defaultLevelSelection );
-		bool previousSelectionIsDLCPack = PlayerPrefs.GetInt( "previouslySelectedDLCLevelButtonWasDLCPack", 0 ) == 1;
+		bool previousSelectionIsDLCPack = PlayerPrefs.GetInt( PrefKeys.previouslySelectedDLCLevelButtonWasDLCPack, 0 ) == 1;
 		bool selected = false;
 		
 		if ( previousSelectionIsDLCPack )
@@ -346,7 +346,7 @@ public class DLCLevelGallery : LevelGallery
 		if ( selectedLevelButton != null )
 		{
 			PlayerPrefs.SetString( previouslySelectedLevelButtonPrefKey, selectedLevelButton.Data.name );
-			PlayerPrefs.SetInt( "previouslySelectedDLCLevelButtonWasDLCPack", 0 );
+			PlayerPrefs.SetInt( PrefKeys.previouslySelectedDLCLevelButtonWasDLCPack, 0 );
 		}
 
 		selectedGlowPlane.gameObject.active = selectedLevelButton != null;
@@ -396,7 +396,7 @@ public class DLCLevelGallery : LevelGallery
 		if ( selectedDLCLevelPackCard != null )
 		{
 			PlayerPrefs.SetString( previouslySelectedLevelButtonPrefKey, selectedDLCLevelPackCard.packData.name );
-			PlayerPrefs.SetInt( "previouslySelectedDLCLevelButtonWasDLCPack", 1 );
+			PlayerPrefs.SetInt( PrefKeys.previouslySelectedDLCLevelButtonWasDLCPack, 1 );
 		}
 
 		selectedGlowPlane.gameObject.active = false;
@@ -604,7 +604,7 @@ public class DLCLevelGallery : LevelGallery
 		base.Enter();
 		SetupMusic( true );
 		EnableParticleEffects( true );
-		if ( PlayerPrefs.GetString( "previouslySelectedLevelGallery" ) != LevelSelectScreen.instance.dlcLevelGallery.galleryName )
+		if ( PlayerPrefs.GetString( PrefKeys.previouslySelectedLevelGallery ) != LevelSelectScreen.instance.dlcLevelGallery.galleryName )
 			LookUpAnimation();
 		if ( Utilities.IsiOS || Utilities.IsAndroid )
 			LevelSelectHUD.instance.ToggleRestoreTransactionsButton( true );

@@ -277,7 +277,7 @@ public class GameOverScreen : GameScreen
 			continueButton.collider.isTrigger = false;
 			continueButton.renderer.enabled = true;
 			
-			PlayerPrefs.SetInt("readyToSeeLsTut", 1);
+			PlayerPrefs.SetInt(PrefKeys.readyToSeeLsTut, 1);
 		}
 		
 		if (GameController.LevelData == null)

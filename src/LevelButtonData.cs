@@ -64,7 +64,7 @@ public class LevelButtonData
             {
                 // The key is "unlocked" plus the name, so renaming a level loses its saved lock
                 // state and two levels with the same name share one.
-                locked = PlayerPrefs.GetInt("unlocked" + name, 0) == 0;
+                locked = PlayerPrefs.GetInt(PrefKeys.unlockedPrefix + name, 0) == 0;
                 lockedSet = true;
             }
             return locked;
@@ -73,7 +73,7 @@ public class LevelButtonData
         {
             locked = value;
             // Writes through at once: true stores 0, false stores 1.
-            PlayerPrefs.SetInt("unlocked" + name, value ? 0 : 1);
+            PlayerPrefs.SetInt(PrefKeys.unlockedPrefix + name, value ? 0 : 1);
             lockedSet = true;
         }
     }
@@ -87,7 +87,7 @@ public class LevelButtonData
             if (!starsSet)
             {
                 // Same lazy pattern keyed by name; a level never scored reads 0 stars.
-                stars = PlayerPrefs.GetInt("stars" + name, 0);
+                stars = PlayerPrefs.GetInt(PrefKeys.starsPrefix + name, 0);
                 starsSet = true;
             }
             return stars;
@@ -95,7 +95,7 @@ public class LevelButtonData
         set
         {
             stars = value;
-            PlayerPrefs.SetInt("stars" + name, stars);
+            PlayerPrefs.SetInt(PrefKeys.starsPrefix + name, stars);
             starsSet = true;
         }
     }

@@ -155,7 +155,7 @@ public class LevelGallery : MonoBehaviour {
 			}
 		}
 		
-		previouslySelectedLevelButtonPrefKey = "previouslySelectedNormalLevelButton";
+		previouslySelectedLevelButtonPrefKey = PrefKeys.previouslySelectedNormalLevelButton;
 		
 		defaultLevelSelection = "An Auspicious Start to the Best Summer Ever";
 		
@@ -256,11 +256,11 @@ public class LevelGallery : MonoBehaviour {
 		}
 		//spawn ls tut
 		//If the spawn thingy has been activated in sandbox, and the player hasn't seen it before, then show it.
-		if(PlayerPrefs.GetInt("readyToSeeLsTut") == 1 &&
-			PlayerPrefs.GetInt("lsTutSeen") == 0) {
+		if(PlayerPrefs.GetInt(PrefKeys.readyToSeeLsTut) == 1 &&
+			PlayerPrefs.GetInt(PrefKeys.lsTutSeen) == 0) {
 				Debug.Log("LS TUT SPAWNING");
 				Instantiate(lsTutPrefab, lsTutPrefab.transform.position, lsTutPrefab.transform.localRotation);
-				PlayerPrefs.SetInt("lsTutSeen", 1);
+				PlayerPrefs.SetInt(PrefKeys.lsTutSeen, 1);
 		}
 
 	}

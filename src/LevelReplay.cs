@@ -241,7 +241,7 @@ public class LevelReplay : GameScreen
             {
                 if (!exitingReplay)
                 {
-                    StartCoroutine(FadeToLoadingScreenAndLoad("MenuScene"));
+                    StartCoroutine(FadeToLoadingScreenAndLoad(SceneNames.menuScene));
                 }
             }
         }
@@ -253,7 +253,7 @@ public class LevelReplay : GameScreen
 		{
 			if(Utilities.IsReplayLevel && !exitingReplay)
 			{
-				StartCoroutine(FadeToLoadingScreenAndLoad("MenuScene"));
+				StartCoroutine(FadeToLoadingScreenAndLoad(SceneNames.menuScene));
 			}
 		}
 

@@ -241,7 +241,7 @@ public class LevelSelectScreen : GameScreen
 			currentLevelGallery = newGallery;
 			currentLevelGallery.Enter();
 			
-			PlayerPrefs.SetString("previouslySelectedLevelGallery", currentLevelGallery.galleryName);
+			PlayerPrefs.SetString(PrefKeys.previouslySelectedLevelGallery, currentLevelGallery.galleryName);
 			
 			upArrowCollider.enabled = currentLevelGallery.galleryAbove != null;
 			downArrowCollider.enabled = currentLevelGallery.galleryBelow != null;
@@ -320,12 +320,12 @@ public class LevelSelectScreen : GameScreen
 		if (levelData.type == LevelButtonData.ButtonType.level)
 		{
 			GameController.LevelData = levelData;
-			LoadingScreen.levelToLoad = "GameplayScene";
+			LoadingScreen.levelToLoad = SceneNames.gameScene;
 		}
 		else if (levelData.type == LevelButtonData.ButtonType.replay || levelData.type == LevelButtonData.ButtonType.item)
 		{
 			LevelReplay.ReplayData = levelData;
-			LoadingScreen.levelToLoad = "ReplayScene";
+			LoadingScreen.levelToLoad = SceneNames.replayScene;
 		}
 		
 		LoadingIndicator.instance.ShowIndicator();
@@ -531,7 +531,7 @@ public class LevelSelectScreen : GameScreen
 	{
 		if (currentLevelGallery == null)
 		{
-			string previousGalleryName = PlayerPrefs.GetString("previouslySelectedLevelGallery", "normal");
+			string previousGalleryName = PlayerPrefs.GetString(PrefKeys.previouslySelectedLevelGallery, "normal");
 			if (previousGalleryName == "normal")
 			{
 				currentLevelGallery = normalLevelGallery;
@@ -591,7 +591,7 @@ public class LevelSelectScreen : GameScreen
 		float startTime = Time.time;
 		while (Time.time - startTime < transitionTime)
 		{
-			FadePlane.instance.Alpha = 1f - (Time.time - startTime) / 0.5f;
+			FadePlane.instance.Alpha = 1f - (Time.time - startTime) / transitionTime;
 			yield return null;
 		}
 		FadePlane.instance.Alpha = 0f;
@@ -605,7 +605,7 @@ public class LevelSelectScreen : GameScreen
 		float startTime = Time.time;
 		while (Time.time - startTime < transitionTime)
 		{
-			FadePlane.instance.Alpha = (Time.time - startTime) / 0.5f;
+			FadePlane.instance.Alpha = (Time.time - startTime) / transitionTime;
 			camT.localPosition -= Vector3.forward * Time.deltaTime * 16f;
 			camT.localRotation *= Quaternion.AngleAxis(Time.deltaTime * 16f * -1f, Vector3.forward);
 			yield return null;

@@ -227,7 +227,7 @@ public class LevelSpawner : MonoBehaviour {
 				CustomizePlate( spawnedObj, obj.skill12 );
 				break;
 			// splotchy graffiti building
-			case 507:
+			case graffitiID:
 				CustomizeGraffitiBuilding( spawnedObj, obj.skill12 );
 				break;
 			case playerID: // player
@@ -254,7 +254,7 @@ public class LevelSpawner : MonoBehaviour {
 			case directionalLightID:
 				CustomizeDirectionalLight( spawnedObj, obj );
 				break;
-			case 853: // same level as the base; used to create checkpoints
+			case checkpointID: // same level as the base; used to create checkpoints
 				CustomizeCheckpointLevel();
 				break;
 			case owlbertID: // the main Owlbert statue is instantiated separately from prefab
@@ -363,7 +363,7 @@ public class LevelSpawner : MonoBehaviour {
 	/// run
 	/// </summary>
 	void CustomizeCheckpointLevel () {
-		GameController.singleton.level.level_flavor = 6; 
+		GameController.singleton.level.level_flavor = LevelFlavor.CHECKPOINTS; 
 	}
 
 	void CustomizeOwlbert( GameObject go, LevelObject levelObject ) {

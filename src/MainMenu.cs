@@ -70,9 +70,9 @@ public class MainMenu : MonoBehaviour
 			
 			if (Utilities.IsiOS)
 			{
-				int numTimesUntilShowRating = PlayerPrefs.GetInt("numTimesUntilShowRating");
+				int numTimesUntilShowRating = PlayerPrefs.GetInt(PrefKeys.numTimesUntilShowRating);
 				numTimesUntilShowRating -= 1;
-				PlayerPrefs.SetInt("numTimesUntilShowRating", numTimesUntilShowRating);
+				PlayerPrefs.SetInt(PrefKeys.numTimesUntilShowRating, numTimesUntilShowRating);
 			}
 		}
 		else if (jumpToScreen == JumpToScreen.ChoiceScreen)

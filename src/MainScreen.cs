@@ -75,7 +75,7 @@ public class MainScreen : GameScreen
 		float startTime = Time.time;
 		while (Time.time - startTime < transitionTime)
 		{
-			FadePlane.instance.Alpha = 1f - (Time.time - startTime) / 0.5f;
+			FadePlane.instance.Alpha = 1f - (Time.time - startTime) / transitionTime;
 			yield return null;
 		}
 		FadePlane.instance.Alpha = 0f;
@@ -86,7 +86,7 @@ public class MainScreen : GameScreen
 		float startTime = Time.time;
 		while (Time.time - startTime < transitionTime)
 		{
-			FadePlane.instance.Alpha = (Time.time - startTime) / 0.5f;
+			FadePlane.instance.Alpha = (Time.time - startTime) / transitionTime;
 			yield return null;
 		}
 		FadePlane.instance.Alpha = 1f;

@@ -17,21 +17,21 @@ public class Options
 
 	public static bool quickBuildForFastLevelTesting = false;
 	
-	public static RangedOption Volume = new RangedOption(3, new float[] {0f, 0.333f, 0.666f, 1.0f }, "volumeIndex");
+	public static RangedOption Volume = new RangedOption(3, new float[] {0f, 0.333f, 0.666f, 1.0f }, PrefKeys.volumeIndex);
 	
-	public static RangedOption Quality = new RangedOption(0, new float[] { 0, 1, 2, 3, 4, 5 }, "qualityLevel");
+	public static RangedOption Quality = new RangedOption(0, new float[] { 0, 1, 2, 3, 4, 5 }, PrefKeys.qualityLevel);
 	
-	public static RangedOption DofSetting = new RangedOption(0, new float[] {0f, 1f }, "dofSetting");
+	public static RangedOption DofSetting = new RangedOption(0, new float[] {0f, 1f }, PrefKeys.dofSetting);
 	
-	public static RangedOption Music = new RangedOption(1, new float[] {0f, 1f}, "musicIndex");
+	public static RangedOption Music = new RangedOption(1, new float[] {0f, 1f}, PrefKeys.musicIndex);
 
-    public static RangedOption MouseLook = new RangedOption(1, new float[] { -1, 1 }, "mouseLookIndex");
+    public static RangedOption MouseLook = new RangedOption(1, new float[] { -1, 1 }, PrefKeys.mouseLookIndex);
     
-    public static RangedOption MouseSensitivity = new RangedOption(0, new float[] { 0.0f, 0.5f, 1.0f, 1.5f, 2.0f }, "mouseSensitivityIndex");
+    public static RangedOption MouseSensitivity = new RangedOption(0, new float[] { 0.0f, 0.5f, 1.0f, 1.5f, 2.0f }, PrefKeys.mouseSensitivityIndex);
     
-    public static RangedOption TiltSensitivity = new RangedOption(2, new float[] { 0.3f, 0.6f, 1.0f, 1.5f, 2.0f }, "tiltSensitivityIndex");
+    public static RangedOption TiltSensitivity = new RangedOption(2, new float[] { 0.3f, 0.6f, 1.0f, 1.5f, 2.0f }, PrefKeys.tiltSensitivityIndex);
     
-    public static RangedOption ControlScheme = new RangedOption(0, new float[] { 0.0f, 1.0f }, "controlSchemeIndex");
+    public static RangedOption ControlScheme = new RangedOption(0, new float[] { 0.0f, 1.0f }, PrefKeys.controlSchemeIndex);
     
     private static bool debugEnabled = true;
     private static bool debugEnabledSet = false;
@@ -43,7 +43,7 @@ public class Options
             // Later gets use the cached field.
             if (!debugEnabledSet)
             {
-                debugEnabled = PlayerPrefs.GetInt("debugEnabled", 1) == 1 ? true : false;
+                debugEnabled = PlayerPrefs.GetInt(PrefKeys.debugEnabled, 1) == 1 ? true : false;
                 debugEnabledSet = true;
             }
             
@@ -55,7 +55,7 @@ public class Options
             // Marking the flag as set stops a later get from rereading PlayerPrefs over the new
             // value.
             debugEnabledSet = true;
-            PlayerPrefs.SetInt("debugEnabled", debugEnabled ? 1 : 0);            
+            PlayerPrefs.SetInt(PrefKeys.debugEnabled, debugEnabled ? 1 : 0);            
         }
     }
     
@@ -74,7 +74,7 @@ public class Options
             
             if (!camAssistSet)
             {
-                camAssist = PlayerPrefs.GetInt("camAssist", 1) == 1 ? true : false;
+                camAssist = PlayerPrefs.GetInt(PrefKeys.camAssist, 1) == 1 ? true : false;
                 camAssistSet = true;
             }
             
@@ -84,7 +84,7 @@ public class Options
         {
             camAssist = value;
             camAssistSet = true;
-            PlayerPrefs.SetInt("camAssist", camAssist ? 1 : 0);            
+            PlayerPrefs.SetInt(PrefKeys.camAssist, camAssist ? 1 : 0);            
         }
     }	
 	
@@ -133,15 +133,15 @@ public class Options
 		// The buttons are redrawn after the lock and star changes, so they show the reset state
 		// before the stored selection is cleared.
 		LevelSelectScreen.instance.normalLevelGallery.RefreshLevelButtonAppearances();
-		PlayerPrefs.DeleteKey("previouslySelectedNormalLevelButton");
+		PlayerPrefs.DeleteKey(PrefKeys.previouslySelectedNormalLevelButton);
 		LevelSelectScreen.instance.normalLevelGallery.ResetSelection();
 		
-		PlayerPrefs.DeleteKey("previouslySelectedAwesomeLevelButton");
-		PlayerPrefs.DeleteKey("previouslySelectedLevelGallery");
+		PlayerPrefs.DeleteKey(PrefKeys.previouslySelectedAwesomeLevelButton);
+		PlayerPrefs.DeleteKey(PrefKeys.previouslySelectedLevelGallery);
 		LevelSelectScreen.instance.currentLevelGallery = LevelSelectScreen.instance.normalLevelGallery;
 		
-		PlayerPrefs.DeleteKey("lsTutSeen"); 
-        PlayerPrefs.DeleteKey("readyToSeeLsTut");
+		PlayerPrefs.DeleteKey(PrefKeys.lsTutSeen); 
+        PlayerPrefs.DeleteKey(PrefKeys.readyToSeeLsTut);
 	}
 	
 	

@@ -111,7 +111,7 @@ public class Player : MonoBehaviour{
     if(Camera.main.GetComponentInChildren<ParticleEmitter>() != null) {
       ParticleEmitter[] particleEmitters = Camera.main.GetComponentsInChildren<ParticleEmitter>();
       foreach(ParticleEmitter particle in particleEmitters) {
-        if(particle.tag == "graffitiParticle") {
+        if(particle.tag == Tags.graffitiParticle) {
           graffitiParticleEmitter = particle;
         }
       }
@@ -330,7 +330,7 @@ public class Player : MonoBehaviour{
     Ray ray = Camera.main.ScreenPointToRay(screenPoint);
     RaycastHit hit;
     //Hit everything but layer 8
-    int layerMask = 1 << 8;
+    int layerMask = 1 << Layers.playerLayer;
     layerMask = ~layerMask;
     
     if (Physics.Raycast(ray, out hit, 100.0F, layerMask)) {
@@ -369,7 +369,7 @@ public class Player : MonoBehaviour{
   }
   
   public void Die(bool fromDeathBarrier) {
-    if(GameController.singleton.level.level_flavor == 6 && !fromDeathBarrier) { BackToLastCheckpoint(); }
+    if(GameController.singleton.level.level_flavor == LevelFlavor.CHECKPOINTS && !fromDeathBarrier) { BackToLastCheckpoint(); }
     else {
       Debug.Log("You have died!");
       rb.isKinematic = true;

@@ -93,7 +93,7 @@ public class PlayerCamera : MonoBehaviour
 			{
 				camShakeAmount *= extraCamShake;
 			}
-			if (GameController.singleton.level.level_flavor == 6)
+			if (GameController.singleton.level.level_flavor == LevelFlavor.CHECKPOINTS)
 			{
 				camShakeAmount = ((extraCamShake == 1f) ? 0f : camShakeAmount);
 			}

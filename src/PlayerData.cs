@@ -10,7 +10,7 @@ public class PlayerData
 {
 	public static event System.Action TeethOrKneecapsChangedEvent; //Called whenever teeth or kneecaps are changed.
 	
-	private static Statistic_Int teethStat = new Statistic_Int(0, "playerTeeth");
+	private static Statistic_Int teethStat = new Statistic_Int(0, PrefKeys.playerTeeth);
 	/// <summary>
 	/// Number of collected teeth.
 	/// </summary>
@@ -26,7 +26,7 @@ public class PlayerData
 		}
 	}
 	
-	private static Statistic_Int kneecapsStat = new Statistic_Int(0, "playerKneecaps");
+	private static Statistic_Int kneecapsStat = new Statistic_Int(0, PrefKeys.playerKneeCaps);
 	/// <summary>
 	/// Number of collected kneecaps.
 	/// </summary>
@@ -40,7 +40,7 @@ public class PlayerData
 		}
 	}
 	
-	private static Statistic_Int totalJumpsStat = new Statistic_Int(0, "totalJumps");
+	private static Statistic_Int totalJumpsStat = new Statistic_Int(0, PrefKeys.totalJumps);
 	/// <summary>
 	/// Number of jumps collected.  Saved on a per-player basis.
 	/// </summary>
@@ -50,7 +50,7 @@ public class PlayerData
 		set { totalJumpsStat.Value = value; }
 	}
 	
-	private static Statistic_Int totalKissesStat = new Statistic_Int(0, "totalKisses");
+	private static Statistic_Int totalKissesStat = new Statistic_Int(0, PrefKeys.totalKisses);
 	/// <summary>
 	/// Number of kisses collected.
 	/// </summary>
@@ -60,7 +60,7 @@ public class PlayerData
 		set { totalKissesStat.Value = value; }
 	}
 	
-	private static Statistic_Int totalHugsStat = new Statistic_Int(0, "totalHugs");
+	private static Statistic_Int totalHugsStat = new Statistic_Int(0, PrefKeys.totalHugs);
 	/// <summary>
 	/// Number of hugs collected.
 	/// </summary>
@@ -70,7 +70,7 @@ public class PlayerData
 		set { totalHugsStat.Value = value; }
 	}
 	
-	private static Statistic_Int totalPointsStat = new Statistic_Int(0, "totalPoints");
+	private static Statistic_Int totalPointsStat = new Statistic_Int(0, PrefKeys.totalPoints);
 	/// <summary>
 	/// Number of points collected.
 	/// </summary>
@@ -81,7 +81,7 @@ public class PlayerData
 	}
 	
 	
-	private static Statistic_Int totalPlatesHit = new Statistic_Int(0, "totalPlates");
+	private static Statistic_Int totalPlatesHit = new Statistic_Int(0, PrefKeys.totalPlates);
 	/// <summary>
 	/// Number of Plates hit to collect.
 	/// </summary>
@@ -92,7 +92,7 @@ public class PlayerData
 	}
 	
 	
-	private static Statistic_Int gloveEnabled = new Statistic_Int(0, "playerGloveEnabled");
+	private static Statistic_Int gloveEnabled = new Statistic_Int(0, PrefKeys.playerGloveEnabled);
 	/// <summary>
 	/// Flip It glove enabled.
 	/// </summary>
@@ -105,7 +105,7 @@ public class PlayerData
 	}
 	
 	
-	private static Statistic_Int sprayCanEnabled = new Statistic_Int(0, "playerSprayCanEnabled");
+	private static Statistic_Int sprayCanEnabled = new Statistic_Int(0, PrefKeys.playerSprayCanEnabled);
 	/// <summary>
 	/// Spray Gloves  spay can enabled.
 	/// </summary>
@@ -115,21 +115,21 @@ public class PlayerData
 		set { sprayCanEnabled.Value = (value)?1:0; }
 	}
 	
-	private static Statistic_Int caffeineEnabled = new Statistic_Int(0, "playerCaffeineEnabled");
+	private static Statistic_Int caffeineEnabled = new Statistic_Int(0, PrefKeys.playerCaffeineEnabled);
 	public static bool CaffeineEnabled
 	{
 		get { return caffeineEnabled.Value == 1; }
 		set { caffeineEnabled.Value = (value) ? 1 : 0;}
 	}
 	
-	private static Statistic_Int nebinIndex = new Statistic_Int(0, "nebinIndex");
+	private static Statistic_Int nebinIndex = new Statistic_Int(0, PrefKeys.nebinIndex);
 	public static int NebinIndex
 	{
 		get { return nebinIndex.Value; }
 		set { nebinIndex.Value = value; }
 	}
 	
-	private static Statistic_Int awesomeNebinIndex = new Statistic_Int(0, "awesomeNebinIndex");
+	private static Statistic_Int awesomeNebinIndex = new Statistic_Int(0, PrefKeys.awesomeNebinIndex);
 	public static int AwesomeNebinIndex
 	{
 		get { return awesomeNebinIndex.Value; }

@@ -53,7 +53,7 @@ public class PlayerProximity : MonoBehaviour
 		ResetProximityVals();
 		CastRadialRays(8);
 		CheckForHug();
-		if (obstaclesInRange.Count >= 4 && GameController.singleton.level.level_flavor != 6 && numberOfRaysHit > 7 && farthestObstacle < 12.5f)
+		if (obstaclesInRange.Count >= 4 && GameController.singleton.level.level_flavor != LevelFlavor.CHECKPOINTS && numberOfRaysHit > 7 && farthestObstacle < 12.5f)
 		{
 			foreach (Obstacle obstacle in obstaclesInRange)
 			{
@@ -121,7 +121,7 @@ public class PlayerProximity : MonoBehaviour
 	{
 		Ray ray = Camera.main.ScreenPointToRay(screenCenter);
 		RaycastHit hitInfo;
-		int layerMask = 256;
+		int layerMask = 1 << Layers.playerLayer;
 		layerMask = ~layerMask;
 		if (Physics.Raycast(ray, out hitInfo, graffitiRayRadius, layerMask))
 		{
@@ -225,7 +225,7 @@ public class PlayerProximity : MonoBehaviour
 			ob.Kiss(true);
 			if (numKissAudioPlayed == 0)
 			{
-				if (GameController.singleton.level.level_flavor == 6)
+				if (GameController.singleton.level.level_flavor == LevelFlavor.CHECKPOINTS)
 				{
 					AudioManager.Singleton.Play(collect_1_kissClip, 0.15f);
 				}

@@ -38,7 +38,7 @@ public class PostEffectsQualityManager : MonoBehaviour
 		{
 			QualitySettings.currentLevel = QualityLevel.Fast;
 		}
-		PlayerPrefs.SetInt("qualityLevel", (int)QualitySettings.currentLevel);
+		PlayerPrefs.SetInt(PrefKeys.qualityLevel, (int)QualitySettings.currentLevel);
 	}
 
 	private void OnDestroy()
@@ -53,7 +53,7 @@ public class PostEffectsQualityManager : MonoBehaviour
 	{
 		if (Utilities.IsMainMenu || Utilities.IsReplayLevel)
 		{
-			if ((int)QualitySettings.currentLevel < 2 || Utilities.IsiOS || Utilities.IsAndroid)
+			if (QualitySettings.currentLevel < QualityLevel.Simple || Utilities.IsiOS || Utilities.IsAndroid)
 			{
 				GameObject replayCam = GameObject.Find("ReplayCam");
 				if (replayCam != null)

@@ -103,7 +103,7 @@ public class SteamTester : MonoBehaviour
             // The handler is attached before the request is sent so the reply cannot arrive
             // unheard; DownloadedScores detaches it again.
             SteamLinkHook.Instance.DownloadLeaderboardEntriesEvent += DownloadedScores;
-            SteamLinkHook.Instance.DownloadLeaderboardEntries(testLevels[selectedLevel], 0, 10);
+            SteamLinkHook.Instance.DownloadLeaderboardEntries(testLevels[selectedLevel], (int)LeaderboardDataRequest.LeaderboardDataRequestGlobal, 10);
         }
         GUILayout.Label("Leaderboard: " + entriesForLeaderboard);
         GUILayout.Label("Score Entries:\n" + scoreEntries);

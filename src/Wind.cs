@@ -51,7 +51,7 @@ public class Wind : MonoBehaviour
         
         foreach(ParticleEmitter e in windBlurEmitters)
         {
-            if(e.tag == "windBlur")
+            if(e.tag == Tags.windBlur)
             {
                 windEmitters.Add(e);
             }
