@@ -1,4 +1,4 @@
-// The game's jobs, run as a player runs them: a level played from the level select to the game over screen and
+// The game as a player plays it: a level played from the level select to the game over screen and
 // back, a checkpoint level, the stunts that score, pause, an awesome cube's prize, custom maps and the level's music.
 using System.Globalization;
 using System.IO;

@@ -1,4 +1,4 @@
-// The menu's jobs, run as a player runs them: the title, main menu, settings, graphics, progress reset and import,
+// The menu as a player uses it: the title, main menu, settings, graphics, progress reset and import,
 // the level select and its galleries, unlocking, tips, replays, cheats and the menu music.
 using System.IO;
 using System.Linq;
