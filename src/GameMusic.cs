@@ -39,7 +39,7 @@ public class GameMusic : MonoBehaviour
 
 	private void PauseGameHandler(bool gamePaused)
 	{
-		audio.volume = ((!gamePaused) ? 1f : 0.33f);
+		audio.volume = (gamePaused ? 0.33f : 1f);
 	}
 
 	private void OnDestroy()

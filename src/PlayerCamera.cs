@@ -75,8 +75,8 @@ public class PlayerCamera : MonoBehaviour
 		{
 			return;
 		}
-		float xLookFactor = ((!Parachute.singleton.fullyDeployed) ? 1f : Parachute.singleton.parachuteXLookSlowdownFactor);
-		float bounceTurn = ((!doingBounce) ? 0f : bounceTurnFactor);
+		float xLookFactor = (Parachute.singleton.fullyDeployed ? Parachute.singleton.parachuteXLookSlowdownFactor : 1f);
+		float bounceTurn = (doingBounce ? bounceTurnFactor : 0f);
 		rotationX = GameInput.MouseX * sensitivityX * playerMouseSensitivity * xLookFactor + bounceTurn;
 		rotationY = GameInput.MouseY * sensitivityY * playerMouseSensitivity * Options.MouseLook.Value;
 		camShakeAmount = origCamShakeAmount;
@@ -147,7 +147,7 @@ public class PlayerCamera : MonoBehaviour
 		curRot.z = rotationZ;
 		if (Options.CamAssist && !GameInput.singleton.lookControlFingerDown && !Player.singleton.grounded && Player.singleton.rb.velocity.y <= -5f)
 		{
-			curRot.x += Time.deltaTime * ((!Parachute.singleton.deployed) ? 35 : 4);
+			curRot.x += Time.deltaTime * (Parachute.singleton.deployed ? 4 : 35);
 		}
 		if (curRot.x > 180f)
 		{
@@ -227,11 +227,11 @@ public class PlayerCamera : MonoBehaviour
 			{
 				rampDownValue -= Time.deltaTime * rampDownSpeed;
 				rampDownValue = Mathf.Clamp(rampDownValue, 0f, 2f);
-				bounceTurnFactor = Time.deltaTime * spinSpeed * rampDownValue * ((!reversal) ? 1 : (-1));
+				bounceTurnFactor = Time.deltaTime * spinSpeed * rampDownValue * (reversal ? -1 : 1);
 			}
 			else
 			{
-				bounceTurnFactor = Time.deltaTime * spinSpeed * ((!reversal) ? 1 : (-1));
+				bounceTurnFactor = Time.deltaTime * spinSpeed * (reversal ? -1 : 1);
 			}
 			yield return null;
 		}

@@ -87,7 +87,7 @@ public class Spectator : MonoBehaviour
 			AudioManager.Singleton.Play(spectatorsTapped_inRangeClip);
 			foreach (Renderer face in faces)
 			{
-				face.material = ((!isFan) ? activatedProtesterCharacterMat : activatedFanCharacterMat);
+				face.material = (isFan ? activatedFanCharacterMat : activatedProtesterCharacterMat);
 			}
 		}
 		FlashInRange();
@@ -102,12 +102,12 @@ public class Spectator : MonoBehaviour
 			if (isFan)
 			{
 				highlighted = !highlighted;
-				renderer.material.color = ((!highlighted) ? highlightedFanColor : normalFanColor);
+				renderer.material.color = (highlighted ? normalFanColor : highlightedFanColor);
 			}
 			else
 			{
 				highlighted = !highlighted;
-				renderer.material.color = ((!highlighted) ? highlightedProtesterColor : normalProtesterColor);
+				renderer.material.color = (highlighted ? normalProtesterColor : highlightedProtesterColor);
 			}
 		}
 	}
